@@ -38,7 +38,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
 				{
 					TpuWindowBase screen = this.m_iTpuApplication.ActiveScreen;
                     // show context specific help, if running an ordinary tool
-                    if (screen.GetType() == this.GetType())
+                    if (screen.GetType() == typeof(TpuWndHelp))
                     {
                         screen.TpuFinishWindow();
                     }

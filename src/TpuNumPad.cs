@@ -43,7 +43,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
         /// Only buttons named "Clear", "Revert", "OK" or "Cancel" are relabelled, and in this pad
         /// only "OK" matches. Digits and symbols keep their fixed labels.
         /// </summary>
-        internal void SetResources(Resources.Resources resources)
+        internal void SetResources(Paint.Resources.Resources resources)
         {
             foreach (Button button in _buttons)
             {

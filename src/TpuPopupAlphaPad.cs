@@ -37,7 +37,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
         private void Instance_LanguageChanged(ResourceManager sender, Language value)
         {
             // If no resources load for the type, the current texts stay.
-            Resources.Resources resources = sender.LoadResources(typeof(TpuPopupAlphaPad));
+            Paint.Resources.Resources resources = sender.LoadResources(typeof(TpuPopupAlphaPad));
             if (resources != null)
             {
                 resources.InitForm(this);
@@ -106,7 +106,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 case enumKeys.ESC:
                     // Escape works in two steps: the first press moves the highlight to OK, and a
                     // second press while OK is highlighted closes the window as cancelled.
-                    if (tpuAlphaPad.SelectedButton().Type != (byte)ButtonType.okButton)
+                    if (tpuAlphaPad.SelectedButton().Type != (byte)TpuAlphaPad.ButtonType.ok)
                     {
                         tpuAlphaPad.SetOkButton();
                     }
@@ -121,7 +121,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 case enumKeys.ENTER:
                     // Enter closes only on OK. On any other button it goes to the base class here,
                     // and the pad acts on it in OnTpuKeyChar.
-                    if (tpuAlphaPad.SelectedButton().Type == (byte)ButtonType.okButton)
+                    if (tpuAlphaPad.SelectedButton().Type == (byte)TpuAlphaPad.ButtonType.ok)
                     {
                         DialogResult = DialogResult.OK;
                         TpuFinishWindow();
@@ -200,8 +200,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
         public bool SetSymbolsEnabled
         {
             // The symbols button is enabled or disabled on the pad itself.
-            set { tpuAlphaPad.GetButton((byte)ButtonType.symbolsButton).SetEnabled(value); }
-            get { return tpuAlphaPad.GetButton((byte)ButtonType.symbolsButton).Enabled; }
+            set { tpuAlphaPad.GetButton((byte)TpuAlphaPad.ButtonType.symbols).SetEnabled(value); }
+            get { return tpuAlphaPad.GetButton((byte)TpuAlphaPad.ButtonType.symbols).Enabled; }
         }
 
         public void FilterSymbols(Char[] symbols)

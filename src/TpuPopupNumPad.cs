@@ -85,7 +85,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             switch (tpuKey.KeyData)
             {
                 case enumKeys.F5:
-                    if (tpuNumPad.SelectedButton().Type != TpuNumPad.ButtonType.Ok)
+                    if (tpuNumPad.SelectedButton().Type != (int)TpuNumPad.ButtonType.ok)
                     {
                         tpuNumPad.SetOkButton();
                     }
@@ -97,7 +97,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                     return true;
 
                 case enumKeys.F6:
-                    if (tpuNumPad.SelectedButton().Type == TpuNumPad.ButtonType.Ok)
+                    if (tpuNumPad.SelectedButton().Type == (int)TpuNumPad.ButtonType.ok)
                     {
                         DialogResult = DialogResult.OK;
                         TpuFinishWindow();

@@ -8,7 +8,7 @@ using DRAVEVIO.Robotics.Paint.TPU.Controls;
 using DRAVEVIO.Robotics.Paint.Resources;
 using DRAVEVIO.Robotics.Paint.TPU.Hardware;
 using DRAVEVIO.Robotics.Paint.Logging;
-using DRAVEVIO.Robotics.Paint.TPU.Controls.TpuShortcutBar;
+using DRAVEVIO.Robotics.Paint.TPU.TpuShortcutBar;
 using DRAVEVIO.Robotics.Paint.TPU.Controls.Internal;
 
 namespace DRAVEVIO.Robotics.Paint.TPU.Screens

@@ -22,7 +22,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
         /// </summary>
         protected TpuListView m_lvScreens;
         private string m_strNameID;
-        private Resources.Resources m_ResourcesTPU;
+        private Paint.Resources.Resources m_ResourcesTPU;
 
         private string m_strMenuName;
 

@@ -8,13 +8,14 @@ using DRAVEVIO.Robotics.Paint.Logging;
 using Resources = DRAVEVIO.Robotics.Paint.Resources;
 using DRAVEVIO.Robotics.Paint.TPU.Controls.Internal;
 using DRAVEVIO.Robotics.Paint.IO.FileServices;
+using Local = DRAVEVIO.Robotics.Paint.IO.FileServices.Local;
 
 namespace DRAVEVIO.Robotics.Paint.TPU.Screens
 {
     /// <summary>
     /// TpuWndMessageBox implements a message box.
     /// </summary>
-    public class TpuWndMessageBox : DRAVEVIO.Robotics.Paint.TPU.Controls.TpuWindowBase
+    public class TpuWndMessageBox : DRAVEVIO.Robotics.Paint.TPU.TpuWindowBase
     {
         /// <summary>
         /// Raised after TpuFinishWindow with a null EventArgs. Read DlgResult from the sender to
