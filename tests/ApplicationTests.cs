@@ -17,7 +17,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             {
                 Pendant.Pump(() => application.ActiveScreen is TpuWndMain);
                 TpuWindowBase main = application.ActiveScreen;
-                Assert.Equal(new[] { "Settings", "Service" }, application.Screens.Cast<TpuWindowBase>().Select(s => s.GetWindowName()).ToArray());
+                Assert.Equal(new[] { "Settings", "Service", "Dialogs" }, application.Screens.Cast<TpuWindowBase>().Select(s => s.GetWindowName()).ToArray());
 
                 application.Press(enumKeys.Enter);
                 TpuWndMenu settings = Assert.IsType<TpuWndMenu>(application.ActiveScreen);

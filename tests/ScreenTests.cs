@@ -48,7 +48,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 Assert.Equal("Main menu", TitleBar(application).Text);
                 TpuLabel indicator = TitleBar(application).Controls.OfType<TpuLabel>().Single(l => l.Text == "Robot 1");
                 Assert.Equal(260, indicator.Left);
-                Assert.Equal(new[] { "Settings", "Service" }, main.Screens.Select(s => s.GetWindowName()).ToArray());
+                Assert.Equal(new[] { "Settings", "Service", "Dialogs" }, main.Screens.Select(s => s.GetWindowName()).ToArray());
                 Assert.Equal("Paint robot 1 - teach pendant", main.InfoText);
             }
         }
@@ -76,7 +76,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 configuration.SelectSingleNode("/TPU/Screens/Screen").AppendChild(unknown);
             }))
             {
-                Assert.Equal(2, application.Screens.Count);
+                Assert.Equal(3, application.Screens.Count);
                 application.Press(enumKeys.Enter);
                 TpuWndMenu settings = (TpuWndMenu)application.ActiveScreen;
                 Assert.Equal("Settings", TitleBar(application).Text);

@@ -43,6 +43,11 @@ namespace DRAVEVIO.Robotics.Paint.TPU
         private readonly List<KeyValuePair<TpuPopupBase, TpuGuiBase>> m_Popups = new List<KeyValuePair<TpuPopupBase, TpuGuiBase>>();
         private readonly List<TpuKeyboardHookupBase> m_Hookups = new List<TpuKeyboardHookupBase>();
         private readonly List<enumKeys> m_Pressed = new List<enumKeys>();
+        /// <summary>
+        /// The pop-up or window that got each held key's TpuKeyDown: the key's TpuKeyChar and
+        /// TpuKeyUp go to it only while it is still the one that takes the keys.
+        /// </summary>
+        private readonly Dictionary<enumKeys, TpuGuiBase> m_KeyTargets = new Dictionary<enumKeys, TpuGuiBase>();
         private readonly TpuWndTitleBar m_TitleBar = new TpuWndTitleBar();
         private readonly TpuLabel m_Message = new TpuLabel();
         private enumIndicatorType m_MessageType;
@@ -401,6 +406,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU
                 }
             }
             TpuGuiBase target = KeyTarget;
+            m_KeyTargets[tpuKey.KeyData] = target;
             if (target == null)
             {
                 return false;
@@ -430,7 +436,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU
         public bool TpuKeyChar(TpuKeyEventArgs tpuKey)
         {
             TpuGuiBase target = KeyTarget;
-            return target != null && target.TpuKeyChar(tpuKey);
+            return target != null && IsKeyTarget(tpuKey.KeyData, target) && target.TpuKeyChar(tpuKey);
         }
 
         public bool TpuKeyUp(TpuKeyEventArgs tpuKey)
@@ -440,7 +446,19 @@ namespace DRAVEVIO.Robotics.Paint.TPU
                 m_Pressed.Remove(tpuKey.KeyData);
             }
             TpuGuiBase target = KeyTarget;
-            return target != null && target.TpuKeyUp(tpuKey);
+            bool keyTarget = IsKeyTarget(tpuKey.KeyData, target);
+            m_KeyTargets.Remove(tpuKey.KeyData);
+            return target != null && keyTarget && target.TpuKeyUp(tpuKey);
+        }
+
+        /// <summary>
+        /// False when the key went down while another pop-up or window took the keys, for example
+        /// the one that its TpuKeyDown closed.
+        /// </summary>
+        private bool IsKeyTarget(enumKeys key, TpuGuiBase target)
+        {
+            TpuGuiBase keyTarget;
+            return !m_KeyTargets.TryGetValue(key, out keyTarget) || keyTarget == target;
         }
 
         private void ResourceManager_LanguageChanged(ResourceManager sender, Language value)
