@@ -46,14 +46,11 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls.Internal
         }
 
         /// <summary>
-        /// Joins the application when it shows this window or pop-up.
+        /// Joins the application that shows this window or pop-up.
         /// </summary>
         internal virtual void Attach(TpuApplication application)
         {
-            if (m_iTpuApplication == null)
-            {
-                m_iTpuApplication = application;
-            }
+            m_iTpuApplication = application;
             SetSkin(application.Skin);
         }
 

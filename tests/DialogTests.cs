@@ -1,0 +1,283 @@
+using System.Linq;
+
+using DRAVEVIO.Robotics.Paint.TPU.Controls;
+using DRAVEVIO.Robotics.Paint.TPU.Controls.IO.FileServices;
+using DRAVEVIO.Robotics.Paint.TPU.Screens;
+using DRAVEVIO.Robotics.Paint.TPU.Screens.Wizard;
+using Xunit;
+
+namespace DRAVEVIO.Robotics.Paint.TPU.Tests
+{
+    /// <summary>
+    /// Each dialog opened from the example screen of the shipped configuration, driven with
+    /// pendant keys; the answer is what the screen's label shows.
+    /// </summary>
+    public class DialogTests
+    {
+        private static TpuApplication StartAt(string dialog, out TpuWndDialogs dialogs)
+        {
+            TpuApplication application = Pendant.Start();
+            Pendant.Pump(() => application.ActiveScreen is TpuWndMain);
+            application.Press(enumKeys.Right, enumKeys.Right, enumKeys.Enter);
+            dialogs = (TpuWndDialogs)application.ActiveScreen;
+            Open(application, dialogs, dialog);
+            return application;
+        }
+
+        private static void Open(TpuApplication application, TpuWndDialogs dialogs, string dialog)
+        {
+            TpuListView list = dialogs.Controls.OfType<TpuListView>().Single();
+            while (list.Items[list.Cursor].Text != dialog)
+            {
+                application.Press(enumKeys.Down);
+            }
+            application.Press(enumKeys.Enter);
+        }
+
+        private static string Answer(TpuWndDialogs dialogs)
+        {
+            return dialogs.Controls.OfType<TpuLabel>().Single().Text;
+        }
+
+        private static T Popup<T>(TpuApplication application)
+        {
+            return application.Controls.OfType<T>().Single();
+        }
+
+        /// <summary>
+        /// Selects the pad's button of this id and presses the key that acts on it.
+        /// </summary>
+        private static void PressButton(TpuApplication application, TpuPad pad, int id, enumKeys key)
+        {
+            pad._button = pad.GetButton(id);
+            application.Press(key);
+        }
+
+        [Fact]
+        public void TheAlphaPadCapitalisesTheFirstLetterAndEscapeGoesToOkThenCancels()
+        {
+            TpuWndDialogs dialogs;
+            using (TpuApplication application = StartAt("TpuPopupAlphaPad", out dialogs))
+            {
+                application.Press(enumKeys.Up, enumKeys.Enter, enumKeys.Up, enumKeys.Enter);
+                Assert.Equal("Mk", Popup<TpuPopupAlphaPad>(application).Value);
+                application.Press(enumKeys.Escape, enumKeys.Enter);
+                Assert.Equal("OK: Mk", Answer(dialogs));
+
+                Open(application, dialogs, "TpuPopupAlphaPad (password)");
+                Assert.True(Popup<TpuPopupAlphaPad>(application).Password);
+                application.Press(enumKeys.Up, enumKeys.Escape);
+                Assert.Single(application.Controls.OfType<TpuPopupAlphaPad>());
+                application.Press(enumKeys.Escape);
+                Assert.Equal("Cancel: ", Answer(dialogs));
+            }
+        }
+
+        [Fact]
+        public void TheAlphaPadEditsWithShiftSelectionDeleteAndHidesTheFilteredSymbols()
+        {
+            TpuWndDialogs dialogs;
+            using (TpuApplication application = StartAt("TpuPopupAlphaPad", out dialogs))
+            {
+                TpuPopupAlphaPad popup = Popup<TpuPopupAlphaPad>(application);
+                TpuAlphaPad pad = popup.Controls.OfType<TpuAlphaPad>().Single();
+                popup.Value = "Paint";
+                PressButton(application, pad, (int)TpuAlphaPad.ButtonType.left, enumKeys.Enter);
+                application.TpuKeyDown(new TpuKeyEventArgs(enumKeys.Shift));
+                application.Press(enumKeys.Left, enumKeys.Left);
+                application.TpuKeyUp(new TpuKeyEventArgs(enumKeys.Shift));
+                PressButton(application, pad, (int)TpuAlphaPad.ButtonType.delete, enumKeys.Enter);
+                Assert.Equal("Pat", popup.Value);
+
+                PressButton(application, pad, (int)TpuAlphaPad.ButtonType.symbols, enumKeys.Enter);
+                Assert.Single(pad._buttons, b => b.Name == "<" && b.Type != (int)TpuAlphaPad.ButtonType.left);
+                Assert.DoesNotContain(pad._buttons, b => b.Enabled && b.Name == "<" && b.Type != (int)TpuAlphaPad.ButtonType.left);
+                Assert.Contains(pad._buttons, b => b.Enabled && b.Name == "+");
+                PressButton(application, pad, (int)TpuAlphaPad.ButtonType.n3, enumKeys.Enter);
+                Assert.Equal("Pa$t", popup.Value);
+                application.Press(enumKeys.Escape, enumKeys.Escape);
+            }
+        }
+
+        [Fact]
+        public void TheNumberPadReplacesTheSelectionAndF5GoesToOkThenCancels()
+        {
+            TpuWndDialogs dialogs;
+            using (TpuApplication application = StartAt("TpuPopupNumPad", out dialogs))
+            {
+                TpuPad pad = Popup<TpuPopupNumPad>(application).Controls.OfType<TpuNumPad>().Single();
+                application.Press(enumKeys.F6, enumKeys.Up, enumKeys.F6);
+                Assert.Equal(8, Popup<TpuPopupNumPad>(application).Value);
+                application.Press(enumKeys.F5, enumKeys.F6);
+                Assert.Equal("OK: 8", Answer(dialogs));
+
+                Open(application, dialogs, "TpuPopupNumPad");
+                application.Press(enumKeys.F5, enumKeys.F5);
+                Assert.Equal("Cancel: 12.5", Answer(dialogs));
+            }
+        }
+
+        [Fact]
+        public void TheNumberPadDeletesEitherSelectionAndTogglesTheDotAndTheSign()
+        {
+            TpuWndDialogs dialogs;
+            using (TpuApplication application = StartAt("TpuPopupNumPad", out dialogs))
+            {
+                TpuPopupNumPad popup = Popup<TpuPopupNumPad>(application);
+                TpuPad pad = popup.Controls.OfType<TpuNumPad>().Single();
+                PressButton(application, pad, (int)TpuNumPad.ButtonType.delete, enumKeys.F6);
+                Assert.Equal("", pad._value.ToString());
+
+                popup.Value = 12.5;
+                PressButton(application, pad, (int)TpuNumPad.ButtonType.right, enumKeys.F6);
+                application.TpuKeyDown(new TpuKeyEventArgs(enumKeys.Shift));
+                application.Press(enumKeys.Left, enumKeys.Left);
+                application.TpuKeyUp(new TpuKeyEventArgs(enumKeys.Shift));
+                PressButton(application, pad, (int)TpuNumPad.ButtonType.delete, enumKeys.F6);
+                Assert.Equal("12", pad._value.ToString());
+
+                PressButton(application, pad, (int)TpuNumPad.ButtonType.dot, enumKeys.F6);
+                Assert.Equal("12.", pad._value.ToString());
+                PressButton(application, pad, (int)TpuNumPad.ButtonType.n5, enumKeys.F6);
+                Assert.Equal("12.5", pad._value.ToString());
+                PressButton(application, pad, (int)TpuNumPad.ButtonType.dot, enumKeys.F6);
+                Assert.Equal("12", pad._value.ToString());
+                PressButton(application, pad, (int)TpuNumPad.ButtonType.plusMinus, enumKeys.F6);
+                Assert.Equal(-12, popup.Value);
+                PressButton(application, pad, (int)TpuNumPad.ButtonType.plusMinus, enumKeys.F6);
+                Assert.Equal(12, popup.Value);
+                application.Press(enumKeys.F5, enumKeys.F5);
+            }
+        }
+
+        [Fact]
+        public void TheTunePadStepsTheValueWithinMinAndMax()
+        {
+            TpuWndDialogs dialogs;
+            using (TpuApplication application = StartAt("TpuPopupTunePad", out dialogs))
+            {
+                TpuPopupTunePad popup = Popup<TpuPopupTunePad>(application);
+                application.Press(enumKeys.F6);
+                Assert.Equal(55, popup.Value);
+                popup.Value = 98;
+                application.Press(enumKeys.F6);
+                Assert.Equal(100, popup.Value);
+                popup.Value = 3;
+                application.Press(enumKeys.Right, enumKeys.F6);
+                Assert.Equal(0, popup.Value);
+                application.Press(enumKeys.F5, enumKeys.F6);
+                Assert.Equal("OK: 0", Answer(dialogs));
+            }
+        }
+
+        [Fact]
+        public void TheMessagePopupsGiveTheChosenButton()
+        {
+            TpuWndDialogs dialogs;
+            using (TpuApplication application = StartAt("TpuPopupMessage", out dialogs))
+            {
+                application.Press(enumKeys.Right, enumKeys.Enter);
+                Assert.Equal("Result: No", Answer(dialogs));
+
+                Open(application, dialogs, "TpuPopupFullscreen");
+                TpuPopupFullscreen fullscreen = Popup<TpuPopupFullscreen>(application);
+                Assert.Equal(new System.Drawing.Size(320, 192), fullscreen.Size);
+                application.Press(enumKeys.Enter);
+                Assert.Equal("Result: Close", Answer(dialogs));
+            }
+        }
+
+        [Fact]
+        public void TheSelectPopupPreselectsAndSkipsTheTitleRow()
+        {
+            TpuWndDialogs dialogs;
+            using (TpuApplication application = StartAt("TpuPopupSelect", out dialogs))
+            {
+                application.Press(enumKeys.Enter);
+                Assert.Equal("OK: Green", Answer(dialogs));
+
+                Open(application, dialogs, "TpuPopupSelect (table)");
+                application.Press(enumKeys.Up, enumKeys.Down, enumKeys.Down, enumKeys.Down, enumKeys.Enter);
+                Assert.Equal("OK: N3", Answer(dialogs));
+
+                Open(application, dialogs, "TpuPopupText");
+                Assert.Contains("Nozzles", Popup<TpuPopupText>(application).Controls.OfType<TpuTextBox>().Single().Text);
+                application.Press(enumKeys.Escape);
+                Assert.Equal("Closed", Answer(dialogs));
+            }
+        }
+
+        [Fact]
+        public void TheBrowserOpensFoldersAndGivesTheChosenFile()
+        {
+            TpuWndDialogs dialogs;
+            using (TpuApplication application = StartAt("TpuPopupBrowser", out dialogs))
+            {
+                TpuBrowser browser = Popup<TpuPopupBrowser>(application).Controls.OfType<TpuBrowser>().Single();
+                application.Press(enumKeys.Enter);
+                Assert.Equal("", browser.Path);
+                while (browser.Selection.Name != "Documentation")
+                {
+                    application.Press(enumKeys.Down);
+                }
+                application.Press(enumKeys.Enter);
+                Assert.Single(application.Controls.OfType<TpuPopupBrowser>());
+                application.Press(enumKeys.Down, enumKeys.Enter);
+                Assert.Equal("Selection: Documentation/DRAVEVIO.Robotics.Paint.TPU.Screens.TpuWndDiagnosis.de.htm", Answer(dialogs));
+
+                Open(application, dialogs, "TpuPopupBrowseFolder");
+                TpuFolderTree tree = Popup<TpuPopupBrowseFolder>(application).Controls.OfType<TpuFolderTree>().Single();
+                while (tree.GetSelection().Name != "Resources")
+                {
+                    application.Press(enumKeys.Down);
+                }
+                application.Press(enumKeys.Enter);
+                Assert.Equal("Selection: Resources", Answer(dialogs));
+            }
+        }
+
+        [Fact]
+        public void TheWindowDialogsAnswerWhenTheyClose()
+        {
+            TpuWndDialogs dialogs;
+            using (TpuApplication application = StartAt("TpuWndMessageBox", out dialogs))
+            {
+                Assert.Equal("Message box", application.ActiveScreen.GetWindowName());
+                application.Press(enumKeys.F3);
+                Assert.Same(dialogs, application.ActiveScreen);
+                Assert.Equal("DlgResult: No", Answer(dialogs));
+
+                Open(application, dialogs, "TpuWndSelect");
+                application.Press(enumKeys.Enter);
+                Assert.Equal("OK: Robot 2", Answer(dialogs));
+                Open(application, dialogs, "TpuWndSelect");
+                application.Press(enumKeys.Down, enumKeys.Escape);
+                Assert.Equal("Cancel: Robot 3", Answer(dialogs));
+            }
+        }
+
+        [Fact]
+        public void TheWizardMovesBetweenItsPagesAndEndsWithOkCancelOrAbort()
+        {
+            TpuWndDialogs dialogs;
+            using (TpuApplication application = StartAt("TpuWndWizard", out dialogs))
+            {
+                TpuWndWizard wizard = (TpuWndWizard)application.ActiveScreen;
+                application.Press(enumKeys.F2);
+                Assert.True(wizard.Pages[0].Visible);
+                application.Press(enumKeys.F3, enumKeys.F3, enumKeys.F2, enumKeys.F3);
+                Assert.True(wizard.Pages[2].Visible);
+                Assert.Equal("Finish", application.Controls.OfType<TpuShortcutBar.TpuShortcutMenu>().Single().GetItem("Next").Text);
+                application.Press(enumKeys.F3);
+                Assert.Equal("Result: OK", Answer(dialogs));
+
+                Open(application, dialogs, "TpuWndWizard");
+                application.Press(enumKeys.F4);
+                Assert.Equal("Result: Cancel", Answer(dialogs));
+                Open(application, dialogs, "TpuWndWizard");
+                application.Press(enumKeys.Escape);
+                Assert.Equal("Result: Abort", Answer(dialogs));
+            }
+        }
+    }
+}
