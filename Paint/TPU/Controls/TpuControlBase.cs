@@ -56,7 +56,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
         private BorderFrame m_BorderFrame = BorderFrame.None;
         private bool m_Transparent;
         private bool m_TpuFocused;
-        private TPU.Skin.Skin m_Skin;
 
         public TpuControlBase()
         {
@@ -96,15 +95,12 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls
             set { m_TpuFocused = value; Invalidate(); }
         }
 
-        protected TPU.Skin.Skin Skin
+        /// <summary>
+        /// A control shows the skin through its window's background where it is Transparent;
+        /// nothing of its own changes.
+        /// </summary>
+        public void SetSkin(TPU.Skin.Skin skin)
         {
-            get { return m_Skin; }
-        }
-
-        public virtual void SetSkin(TPU.Skin.Skin skin)
-        {
-            m_Skin = skin;
-            Invalidate();
         }
 
         public void TpuInvalidate()

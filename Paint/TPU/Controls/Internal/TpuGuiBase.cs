@@ -199,13 +199,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Controls.Internal
         internal virtual void SetSkin(TPU.Skin.Skin skin)
         {
             m_Skin = skin;
-            foreach (Control control in Controls)
-            {
-                if (control is TpuControlBase)
-                {
-                    ((TpuControlBase)control).SetSkin(skin);
-                }
-            }
         }
 
         protected bool HasBackground
