@@ -37,6 +37,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Hardware
             m_Form = form;
             m_Application = application;
             Application.AddMessageFilter(this);
+            form.Disposed += delegate { Application.RemoveMessageFilter(this); };
         }
 
         public bool PreFilterMessage(ref Message m)
