@@ -21,10 +21,5 @@ namespace DRAVEVIO.Robotics.Paint.Resources
         public string Icon { get; private set; }
 
         internal string File { get; private set; }
-
-        public override string ToString()
-        {
-            return Text;
-        }
     }
 }

@@ -84,7 +84,7 @@ namespace DRAVEVIO.Robotics.Paint.Resources
                     m_Xml = xml;
                     reload = new List<Resources>(m_Resources.Values);
                 }
-                Log.Msg(Log.Severity.Info, "ResourceManager: language '" + value.ID + "'");
+                Log.Msg(Log.Severity.Info, "ResourceManager::Language: '" + value.ID + "'");
                 foreach (Resources resources in reload)
                 {
                     resources.Reload(xml);
