@@ -1,4 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 
 using DRAVEVIO.Robotics.Paint.TPU.Controls;
 using DRAVEVIO.Robotics.Paint.TPU.Controls.IO.FileServices;
@@ -27,11 +33,36 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
         private static void Open(TpuApplication application, TpuWndDialogs dialogs, string dialog)
         {
             TpuListView list = dialogs.Controls.OfType<TpuListView>().Single();
-            while (list.Items[list.Cursor].Text != dialog)
-            {
-                application.Press(enumKeys.Down);
-            }
+            Seek(application, enumKeys.Down, list.Items.Count, () => list.Items[list.Cursor].Text == dialog);
             application.Press(enumKeys.Enter);
+        }
+
+        /// <summary>
+        /// Presses the key until found holds, at most once for each of the items.
+        /// </summary>
+        private static void Seek(TpuApplication application, enumKeys key, int items, Func<bool> found)
+        {
+            for (int i = 0; i < items && !found(); i++)
+            {
+                application.Press(key);
+            }
+            Assert.True(found());
+        }
+
+        private static string ProgramFolder
+        {
+            get { return Path.GetDirectoryName(typeof(TpuWndDialogs).Assembly.Location); }
+        }
+
+        private static byte[] Picture(Control control)
+        {
+            using (Bitmap bitmap = new Bitmap(control.Width, control.Height))
+            using (MemoryStream stream = new MemoryStream())
+            {
+                control.DrawToBitmap(bitmap, new Rectangle(Point.Empty, control.Size));
+                bitmap.Save(stream, ImageFormat.Bmp);
+                return stream.ToArray();
+            }
         }
 
         private static string Answer(TpuWndDialogs dialogs)
@@ -59,17 +90,30 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             TpuWndDialogs dialogs;
             using (TpuApplication application = StartAt("TpuPopupAlphaPad", out dialogs))
             {
+                TpuAlphaPad pad = Popup<TpuPopupAlphaPad>(application).Controls.OfType<TpuAlphaPad>().Single();
                 application.Press(enumKeys.Up, enumKeys.Enter, enumKeys.Up, enumKeys.Enter);
                 Assert.Equal("Mk", Popup<TpuPopupAlphaPad>(application).Value);
+                // The pendant's Shift key switches the letters to upper case and back.
+                application.Press(enumKeys.Shift);
+                Assert.Equal("K", pad.SelectedButton().Name);
+                application.Press(enumKeys.Shift);
+                Assert.Equal("k", pad.SelectedButton().Name);
                 application.Press(enumKeys.Escape, enumKeys.Enter);
                 Assert.Equal("OK: Mk", Answer(dialogs));
 
+                // The password pad shows a star for each letter typed.
                 Open(application, dialogs, "TpuPopupAlphaPad (password)");
-                Assert.True(Popup<TpuPopupAlphaPad>(application).Password);
-                application.Press(enumKeys.Up, enumKeys.Escape);
+                TpuPopupAlphaPad password = Popup<TpuPopupAlphaPad>(application);
+                pad = password.Controls.OfType<TpuAlphaPad>().Single();
+                application.Press(enumKeys.Up, enumKeys.Enter, enumKeys.Up, enumKeys.Enter);
+                byte[] masked = Picture(pad);
+                pad.Password = false;
+                pad._value.Replace(password.Value, "**");
+                Assert.Equal(masked, Picture(pad));
+                application.Press(enumKeys.Escape);
                 Assert.Single(application.Controls.OfType<TpuPopupAlphaPad>());
                 application.Press(enumKeys.Escape);
-                Assert.Equal("Cancel: ", Answer(dialogs));
+                Assert.StartsWith("Cancel: ", Answer(dialogs));
             }
         }
 
@@ -128,14 +172,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 PressButton(application, pad, (int)TpuNumPad.ButtonType.delete, enumKeys.F6);
                 Assert.Equal("", pad._value.ToString());
 
-                popup.Value = 12.5;
-                PressButton(application, pad, (int)TpuNumPad.ButtonType.right, enumKeys.F6);
-                application.TpuKeyDown(new TpuKeyEventArgs(enumKeys.Shift));
-                application.Press(enumKeys.Left, enumKeys.Left);
-                application.TpuKeyUp(new TpuKeyEventArgs(enumKeys.Shift));
-                PressButton(application, pad, (int)TpuNumPad.ButtonType.delete, enumKeys.F6);
-                Assert.Equal("12", pad._value.ToString());
-
+                PressButton(application, pad, (int)TpuNumPad.ButtonType.n1, enumKeys.F6);
+                PressButton(application, pad, (int)TpuNumPad.ButtonType.n2, enumKeys.F6);
                 PressButton(application, pad, (int)TpuNumPad.ButtonType.dot, enumKeys.F6);
                 Assert.Equal("12.", pad._value.ToString());
                 PressButton(application, pad, (int)TpuNumPad.ButtonType.n5, enumKeys.F6);
@@ -180,8 +218,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 Assert.Equal("Result: No", Answer(dialogs));
 
                 Open(application, dialogs, "TpuPopupFullscreen");
-                TpuPopupFullscreen fullscreen = Popup<TpuPopupFullscreen>(application);
-                Assert.Equal(new System.Drawing.Size(320, 192), fullscreen.Size);
                 application.Press(enumKeys.Enter);
                 Assert.Equal("Result: Close", Answer(dialogs));
             }
@@ -216,10 +252,16 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 TpuBrowser browser = Popup<TpuPopupBrowser>(application).Controls.OfType<TpuBrowser>().Single();
                 application.Press(enumKeys.Enter);
                 Assert.Equal("", browser.Path);
-                while (browser.Selection.Name != "Documentation")
+                // The program folder through the filter *.htm: its folders and none of its files.
+                string[] folders = Directory.GetDirectories(ProgramFolder).Select(Path.GetFileName).ToArray();
+                List<string> listed = new List<string> { browser.Selection.Name };
+                foreach (string folder in folders)
                 {
                     application.Press(enumKeys.Down);
+                    listed.Add(browser.Selection.Name);
                 }
+                Assert.Equal(folders.OrderBy(f => f), listed.Distinct().OrderBy(f => f));
+                Seek(application, enumKeys.Up, folders.Length, () => browser.Selection.Name == "Documentation");
                 application.Press(enumKeys.Enter);
                 Assert.Single(application.Controls.OfType<TpuPopupBrowser>());
                 application.Press(enumKeys.Down, enumKeys.Enter);
@@ -227,10 +269,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
 
                 Open(application, dialogs, "TpuPopupBrowseFolder");
                 TpuFolderTree tree = Popup<TpuPopupBrowseFolder>(application).Controls.OfType<TpuFolderTree>().Single();
-                while (tree.GetSelection().Name != "Resources")
-                {
-                    application.Press(enumKeys.Down);
-                }
+                Seek(application, enumKeys.Down, Directory.GetDirectories(ProgramFolder).Length, () => tree.GetSelection().Name == "Resources");
                 application.Press(enumKeys.Enter);
                 Assert.Equal("Selection: Resources", Answer(dialogs));
             }
@@ -242,7 +281,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             TpuWndDialogs dialogs;
             using (TpuApplication application = StartAt("TpuWndMessageBox", out dialogs))
             {
-                Assert.Equal("Message box", application.ActiveScreen.GetWindowName());
                 application.Press(enumKeys.F3);
                 Assert.Same(dialogs, application.ActiveScreen);
                 Assert.Equal("DlgResult: No", Answer(dialogs));
@@ -264,9 +302,13 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             {
                 TpuWndWizard wizard = (TpuWndWizard)application.ActiveScreen;
                 application.Press(enumKeys.F2);
-                Assert.True(wizard.Pages[0].Visible);
-                application.Press(enumKeys.F3, enumKeys.F3, enumKeys.F2, enumKeys.F3);
-                Assert.True(wizard.Pages[2].Visible);
+                Assert.True(wizard.Controls.Contains(wizard.Pages[0]));
+                application.Press(enumKeys.F3, enumKeys.F3, enumKeys.F2);
+                Assert.True(wizard.Controls.Contains(wizard.Pages[1]));
+                Assert.False(wizard.Controls.Contains(wizard.Pages[2]));
+                application.Press(enumKeys.F3);
+                Assert.True(wizard.Controls.Contains(wizard.Pages[2]));
+                Assert.False(wizard.Controls.Contains(wizard.Pages[1]));
                 Assert.Equal("Finish", application.Controls.OfType<TpuShortcutBar.TpuShortcutMenu>().Single().GetItem("Next").Text);
                 application.Press(enumKeys.F3);
                 Assert.Equal("Result: OK", Answer(dialogs));

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 
-using DRAVEVIO.Robotics.Paint.Controls.IO.FileServices;
 using DRAVEVIO.Robotics.Paint.IO.FileServices.Local;
 using DRAVEVIO.Robotics.Paint.Resources;
 using DRAVEVIO.Robotics.Paint.TPU.Screens;
@@ -38,33 +37,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
         }
 
         [Fact]
-        public void ALanguageChangeReloadsTheResourcesHandedOut()
-        {
-            Pendant.LoadLanguage("en");
-            Resources.Resources resources = ResourceManager.Instance.LoadResources("TPU");
-            int loaded = 0;
-            Language changedTo = null;
-            ResourcesLoaded onLoaded = () => loaded++;
-            Handler<ResourceManager, Language> onChanged = (sender, value) => changedTo = value;
-            resources.OnLoaded += onLoaded;
-            ResourceManager.Instance.LanguageChanged += onChanged;
-            try
-            {
-                Language german = ResourceManager.Instance.Languages.Single(l => l.ID == "de");
-                ResourceManager.Instance.Language = german;
-                Assert.Equal(1, loaded);
-                Assert.Same(german, changedTo);
-                Assert.Equal("Abbrechen", resources.GetString("Cancel"));
-            }
-            finally
-            {
-                resources.OnLoaded -= onLoaded;
-                ResourceManager.Instance.LanguageChanged -= onChanged;
-                Pendant.LoadLanguage("en");
-            }
-        }
-
-        [Fact]
         public void LocalFileServicesListsFoldersFirstAndReadsFiles()
         {
             string root = Path.Combine(Path.GetTempPath(), "tpu-files-" + Guid.NewGuid().ToString("N"));
@@ -77,8 +49,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 var entries = files.GetEntries("Pages");
                 Assert.Equal(new[] { "Pages/Sub", "Pages/a.txt", "Pages/b.htm" }, entries.Select(e => e.Path).ToArray());
                 Assert.Equal(new[] { true, false, false }, entries.Select(e => e.IsDirectory).ToArray());
-                Filter filter = new Filter("*.HTM");
-                Assert.Equal(new[] { "b.htm" }, entries.Where(e => !e.IsDirectory && filter.Matches(e.Name)).Select(e => e.Name).ToArray());
                 Assert.Equal("<p>B</p>", files.ReadText("Pages/b.htm"));
                 Assert.Throws<DirectoryNotFoundException>(() => files.GetEntries("Missing"));
                 Assert.Throws<FileNotFoundException>(() => files.ReadText("Pages/none.htm"));

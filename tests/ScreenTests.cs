@@ -49,7 +49,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 TpuLabel indicator = TitleBar(application).Controls.OfType<TpuLabel>().Single(l => l.Text == "Robot 1");
                 Assert.Equal(260, indicator.Left);
                 Assert.Equal(new[] { "Settings", "Service", "Dialogs" }, main.Screens.Select(s => s.GetWindowName()).ToArray());
-                Assert.Equal("Paint robot 1 - teach pendant", main.InfoText);
+                TpuLabel info = main.Controls.OfType<TpuLabel>().Single();
+                Assert.True(info.Visible);
+                Assert.Equal("Paint robot 1 - teach pendant", info.Text);
             }
         }
 
@@ -59,6 +61,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             using (TpuApplication application = StartAtMain())
             {
                 TpuWindowBase main = application.ActiveScreen;
+                // Only the locked Service item gets the lock overlay.
+                Assert.Equal(new[] { -1, 1, -1 }, main.Controls.OfType<TpuListView>().Single().Items.Select(i => i.OverlayIndex).ToArray());
                 application.Press(enumKeys.Right, enumKeys.Enter);
                 Assert.Same(main, application.ActiveScreen);
                 Assert.Contains(application.Controls.OfType<TpuLabel>(), l => l.Visible && l.Text == "Service is locked: log in as a service technician.");
@@ -114,7 +118,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
         }
 
         [Fact]
-        public void CancelInTheLanguageQuestionChangesNothing()
+        public void CancelInTheLanguageQuestionChangesNothingAndItsShortcutClosesTheWindow()
         {
             using (TpuApplication application = StartAtMain())
             {
@@ -123,6 +127,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 Assert.Equal("en", application.Language.ID);
                 Assert.IsType<TpuWndLanguage>(application.ActiveScreen);
                 Assert.Empty(application.Controls.OfType<TpuPopupMessage>());
+                application.Press(enumKeys.F3);
+                Assert.IsType<TpuWndMenu>(application.ActiveScreen);
             }
         }
 
@@ -136,7 +142,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
         {
             using (TpuApplication application = Pendant.Start(configuration =>
                 ((XmlElement)configuration.SelectSingleNode("/TPU/PlugIns/PlugIn[@Type='" + Screens + "TpuWndDiagnosis']"))
-                    .SetAttribute("Items", Screens + "DocumentationCheck;DRAVEVIO.Robotics.Paint.TPU.Tests.FailingCheck")))
+                    .SetAttribute("Items", Screens + "DocumentationCheck;DRAVEVIO.Robotics.Paint.TPU.Tests.FailingCheck;DRAVEVIO.Robotics.Paint.TPU.DataManager")))
             {
                 Pendant.Pump(() => application.ActiveScreen is TpuWndDiagnosis);
                 TpuWndDiagnosis diagnosis = (TpuWndDiagnosis)application.ActiveScreen;
@@ -146,6 +152,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 Pendant.Pump();
 
                 Assert.Same(diagnosis, application.ActiveScreen);
+                Assert.Equal(2, grid.Items.Rows);
                 Assert.Equal(new[] { "Help pages", "OK", "Paint supply", "Failed" }, new[] { grid.Items[0, 0].Text, grid.Items[1, 0].Text, grid.Items[0, 1].Text, grid.Items[1, 1].Text });
                 Assert.Equal(2, grid.Items[0, 1].ImageIndex);
                 application.Press(enumKeys.Down);
