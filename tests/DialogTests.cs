@@ -49,11 +49,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             Assert.True(found());
         }
 
-        private static string ProgramFolder
-        {
-            get { return Path.GetDirectoryName(typeof(TpuWndDialogs).Assembly.Location); }
-        }
-
         private static byte[] Picture(Control control)
         {
             using (Bitmap bitmap = new Bitmap(control.Width, control.Height))
@@ -253,7 +248,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 application.Press(enumKeys.Enter);
                 Assert.Equal("", browser.Path);
                 // The program folder through the filter *.htm: its folders and none of its files.
-                string[] folders = Directory.GetDirectories(ProgramFolder).Select(Path.GetFileName).ToArray();
+                string[] folders = Directory.GetDirectories(Pendant.ProgramFolder).Select(Path.GetFileName).ToArray();
                 List<string> listed = new List<string> { browser.Selection.Name };
                 foreach (string folder in folders)
                 {
@@ -269,7 +264,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
 
                 Open(application, dialogs, "TpuPopupBrowseFolder");
                 TpuFolderTree tree = Popup<TpuPopupBrowseFolder>(application).Controls.OfType<TpuFolderTree>().Single();
-                Seek(application, enumKeys.Down, Directory.GetDirectories(ProgramFolder).Length, () => tree.GetSelection().Name == "Resources");
+                Seek(application, enumKeys.Down, Directory.GetDirectories(Pendant.ProgramFolder).Length, () => tree.GetSelection().Name == "Resources");
                 application.Press(enumKeys.Enter);
                 Assert.Equal("Selection: Resources", Answer(dialogs));
             }

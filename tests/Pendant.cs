@@ -15,9 +15,14 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
     /// </summary>
     internal static class Pendant
     {
+        internal static string ProgramFolder
+        {
+            get { return Path.GetDirectoryName(typeof(TpuApplication).Assembly.Location); }
+        }
+
         internal static string ShippedConfiguration
         {
-            get { return Path.Combine(Path.GetDirectoryName(typeof(TpuApplication).Assembly.Location), "TPU.xml"); }
+            get { return Path.Combine(ProgramFolder, "TPU.xml"); }
         }
 
         internal static void LoadLanguage(string id)
