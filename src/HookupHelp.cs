@@ -38,7 +38,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
 				{
 					TpuWindowBase screen = this.m_iTpuApplication.ActiveScreen;
                     // show context specific help, if running an ordinary tool
-                    if (screen.GetType() == typeof(TpuWndHelp))
+                    if (screen != null && screen.GetType() == typeof(TpuWndHelp))
                     {
                         screen.TpuFinishWindow();
                     }
@@ -46,8 +46,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                     {
                         // The file name is the full type name plus the language ID, e.g.
                         // "Ns.ScreenX" with ID "en" gives "Ns.ScreenX.en.htm" in the Documentation
-                        // folder.
-                        string sFileName = screen.GetType().ToString() + "." + m_iTpuApplication.Language.ID + ".htm";
+                        // folder. Without an active screen it is the application's type name.
+                        string sFileName = (screen != null ? screen.GetType() : m_iTpuApplication.GetType()).ToString() + "." + m_iTpuApplication.Language.ID + ".htm";
                         string sHelpfilesPath = DocumentationFolder;
                         // A missing page is logged and the key still counts as handled, so F1
                         // never reaches other handlers.

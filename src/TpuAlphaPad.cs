@@ -329,14 +329,15 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
     #region Private Methods
 
     /// <summary>
-    /// Inserts a space at the cursor without removing the selected text, unlike SetValue.
+    /// Inserts a space at the cursor without removing the selected text, unlike SetValue. The
+    /// selection is cleared, so the next key inserts after the space.
     /// </summary>
     private void SetSpace()
     {
       _value.Insert(_cursor, " ");
 
       if (_selectionStart != _selectionEnd)
-        SetSelection(0, _cursor);
+        SetSelection(_cursor + 1, _cursor + 1);
 
       SetCursor(_cursor + 1);
     }

@@ -187,7 +187,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                         _errorBrush.Dispose();
                         _errorBrush = null;
                     }
-                    if (_fontText != null)
+                    if (_fontText != null && _fontText != base.Font)
                     {
                         _fontText.Dispose();
                         _fontText = null;
@@ -222,6 +222,12 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             }
             set
             {
+                // The pad's own font is released; an assigned font stays its owner's, and Dispose
+                // leaves it alone.
+                if (_fontText != base.Font)
+                {
+                    _fontText.Dispose();
+                }
                 base.Font = value;
                 // The assigned font then replaces the caption and button text font.
                 _fontText = value;
@@ -590,7 +596,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 else if (_cursor >= _displayValueEnd)
                 {
                     // A cursor inside the text scrolls one character past itself; at the end of
-                    // the text, the window ends at the cursor.
+                    // the text, the window ends at the cursor. It starts no earlier than the first
+                    // character.
                     if (_cursor != s.Length)
                     {
                         _displayValueEnd = _cursor + 1;
@@ -599,7 +606,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                     {
                         _displayValueEnd = _cursor;
                     }
-                    _displayValueStart = _displayValueEnd - maxValueDisplayLength;
+                    _displayValueStart = Math.Max(0, _displayValueEnd - maxValueDisplayLength);
                 }
 
                 s = s.Substring(_displayValueStart, maxValueDisplayLength);

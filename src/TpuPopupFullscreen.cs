@@ -165,6 +165,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
 
             if ((m_Buttons & Buttons.Close) != 0)
             {
+                if (lastButton != null)
+                { lastButton.TpuNavigateLeft = tabid; }
                 lastButton = new TpuButton(
                     this.GetString("Close"),
                     new Rectangle(xpos, ypos, width, height)

@@ -68,7 +68,14 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             #region Fill table
             {
                 System.Collections.IEnumerator enumerator = iEnumerable.GetEnumerator();
-                enumerator.Reset();
+                try
+                {
+                    enumerator.Reset();
+                }
+                catch (NotSupportedException)
+                {
+                    // Iterators and queries can't reset; a new enumerator is at the start anyway.
+                }
 
                 // If we deal with a nested structure (array of array(s)),
                 // we have to determine the width first.

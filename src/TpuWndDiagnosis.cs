@@ -25,8 +25,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
         /// </summary>
         private Bitmap m_Image;
         /// <summary>
-        /// Set on the worker thread and read by AddLine on the UI thread. After a failure, later
-        /// rows no longer take the selection, so the failed row and its details stay in view.
+        /// Set on the worker thread and handed to AddLine with each row as it was before that
+        /// row's check. After a failure, later rows no longer take the selection, so the failed
+        /// row and its details stay in view.
         /// </summary>
         private bool m_Error;
 
@@ -173,7 +174,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                         if (de != null)
                         {
                             // Show plain text
-                            BeginInvoke(new Handler<string>(AddLine), new object[] { de.CheckText });
+                            BeginInvoke(new Handler<string, bool>(AddLine), new object[] { de.CheckText, m_Error });
 
                             // Do check
                             bResult = de.Check();
@@ -188,6 +189,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                     catch (Exception ex)
                     {
                         Log.Exception(ex);
+                        // A check that throws has failed.
+                        m_Error = true;
+                        BeginInvoke(new Handler<bool, string>(SetResult), new object[] { false, ex.Message });
                     }
                 } // END foreach
             }
@@ -238,8 +242,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
         /// <b>Called by:</b> <c>TpuWndDiagnosis.TpuInitializeData</c>. <br/>
         /// </remarks>
         /// <param name="text">Check's text line.</param>
+        /// <param name="error">True if an earlier check has failed.</param>
         /// <seealso cref="TpuWndDiagnosis.SetResult"/>
-        private void AddLine(string text)
+        private void AddLine(string text, bool error)
         {
             try
             {
@@ -248,7 +253,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 gridCheckPoints.Items[0, nRow].ImageIndex = 0;
                 // Placeholder status until SetResult replaces it.
                 gridCheckPoints.Items[1, nRow].Text = GetString("InitValue");
-                if (!m_Error)
+                if (!error)
                 {
                     gridCheckPoints.Row = nRow;
                 }

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Xml;
 
 using DRAVEVIO.Robotics.Paint.TPU.Controls;
+using DRAVEVIO.Robotics.Paint.Logging;
 using System.Drawing;
 using Resources = DRAVEVIO.Robotics.Paint.Resources;
 
@@ -42,7 +43,10 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Log.Exception(ex);
+            }
         }
 
         protected override bool InititalizeMenuSystem(ITpuApplication iTpuApplication, XmlNode xmlConfiguration)

@@ -68,8 +68,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
         }
 
         /// <summary>
-        /// Turns a click on the bar into a synthetic Escape, sent to the application as char, up,
-        /// then down. The label click below uses down, char, up.
+        /// Turns a click on the bar into a synthetic Escape, sent to the application as down, char,
+        /// then up, as the label click below does.
         /// </summary>
         protected override void OnClick(EventArgs e)
         {
@@ -77,9 +77,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
 
             if (this.m_iTpuApplication != null)
             {
+                this.m_iTpuApplication.TpuKeyDown(new TpuKeyEventArgs(enumKeys.Escape));
                 this.m_iTpuApplication.TpuKeyChar(new TpuKeyEventArgs(enumKeys.Escape));
                 this.m_iTpuApplication.TpuKeyUp(new TpuKeyEventArgs(enumKeys.Escape));
-                this.m_iTpuApplication.TpuKeyDown(new TpuKeyEventArgs(enumKeys.Escape));
             }
         }
 
@@ -234,10 +234,10 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                     }
                 }
                 {
-                    // Indicators are packed right to left from the bar's Right edge in
-                    // configuration order, so the first one is rightmost. Example: with Right =
-                    // 320 and widths 40 then 60, Left is 280 and then 220.
-                    int iLeft = this.Right;
+                    // Indicators are packed right to left from the bar's right edge in
+                    // configuration order, so the first one is rightmost. Example: with a client
+                    // width of 320 and widths 40 then 60, Left is 280 and then 220.
+                    int iLeft = this.ClientSize.Width;
                     foreach (Control control in lstControls)
                     {
                         try

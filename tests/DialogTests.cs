@@ -79,6 +79,20 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             application.Press(key);
         }
 
+        /// <summary>
+        /// Holds the key for this many presses, as the device repeats it: nothing is painted in
+        /// between.
+        /// </summary>
+        private static void Hold(TpuApplication application, enumKeys key, int presses)
+        {
+            application.TpuKeyDown(new TpuKeyEventArgs(key));
+            for (int i = 0; i < presses; i++)
+            {
+                application.TpuKeyChar(new TpuKeyEventArgs(key));
+            }
+            application.TpuKeyUp(new TpuKeyEventArgs(key));
+        }
+
         [Fact]
         public void TheAlphaPadCapitalisesTheFirstLetterAndEscapeGoesToOkThenCancels()
         {
@@ -134,6 +148,23 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 Assert.Contains(pad._buttons, b => b.Enabled && b.Name == "+");
                 PressButton(application, pad, (int)TpuAlphaPad.ButtonType.n3, enumKeys.Enter);
                 Assert.Equal("Pa$t", popup.Value);
+
+                // A space keeps the text that Value selected, and the next letter follows it.
+                popup.Value = "Paint";
+                PressButton(application, pad, (int)TpuAlphaPad.ButtonType.space, enumKeys.Enter);
+                PressButton(application, pad, (int)TpuAlphaPad.ButtonType.x, enumKeys.Enter);
+                Assert.Equal("Paint x", popup.Value);
+
+                // A value wider than the display, the cursor held back near its start and one
+                // letter deleted before the pad is painted again.
+                popup.Value = new string('m', 60);
+                Picture(pad);
+                pad._button = pad.GetButton((int)TpuAlphaPad.ButtonType.left);
+                Hold(application, enumKeys.Enter, 57);
+                pad._button = pad.GetButton((int)TpuAlphaPad.ButtonType.delete);
+                Hold(application, enumKeys.Enter, 1);
+                Assert.Equal(2, pad._cursor);
+                Picture(pad);
                 application.Press(enumKeys.Escape, enumKeys.Escape);
             }
         }
@@ -153,6 +184,18 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 Open(application, dialogs, "TpuPopupNumPad");
                 application.Press(enumKeys.F5, enumKeys.F5);
                 Assert.Equal("Cancel: 12.5", Answer(dialogs));
+            }
+        }
+
+        [Fact]
+        public void APadLeavesAFontItIsGivenToItsOwner()
+        {
+            using (Font shared = new Font("Tahoma", 8F))
+            {
+                TpuNumPad pad = new TpuNumPad();
+                pad.Font = shared;
+                pad.Dispose();
+                Assert.True(shared.GetHeight() > 0);
             }
         }
 
@@ -218,6 +261,12 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             }
         }
 
+        private static IEnumerable<string> Colours()
+        {
+            yield return "Red";
+            yield return "Blue";
+        }
+
         [Fact]
         public void TheSelectPopupPreselectsAndSkipsTheTitleRow()
         {
@@ -230,6 +279,11 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 Open(application, dialogs, "TpuPopupSelect (table)");
                 application.Press(enumKeys.Up, enumKeys.Down, enumKeys.Down, enumKeys.Down, enumKeys.Enter);
                 Assert.Equal("OK: N3", Answer(dialogs));
+
+                // The list may be an iterator.
+                application.TpuShowPopup(dialogs, new TpuPopupSelect("Colour:", Colours()));
+                application.Press(enumKeys.Down, enumKeys.Enter);
+                Assert.Equal("OK: Blue", Answer(dialogs));
 
                 Open(application, dialogs, "TpuPopupText");
                 Assert.Contains("Nozzles", Popup<TpuPopupText>(application).Controls.OfType<TpuTextBox>().Single().Text);

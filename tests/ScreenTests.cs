@@ -23,6 +23,18 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
         public bool Check() { return false; }
     }
 
+    /// <summary>
+    /// A diagnosis entry whose check throws.
+    /// </summary>
+    public class ThrowingCheck : ITpuTpuWndDiagnosisEntry
+    {
+        public string CheckText { get { return "Paint pump"; } }
+
+        public string ErrorDetails { get { return null; } }
+
+        public bool Check() { throw new InvalidOperationException("The pump does not answer"); }
+    }
+
     public class ScreenTests
     {
         private const string Screens = "DRAVEVIO.Robotics.Paint.TPU.Screens.";
@@ -137,12 +149,16 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             return application.Controls.OfType<TpuShortcutBar.TpuShortcutMenu>().Single().GetItem(id).Text;
         }
 
+        private static XmlElement DiagnosisPlugIn(XmlDocument configuration)
+        {
+            return (XmlElement)configuration.SelectSingleNode("/TPU/PlugIns/PlugIn[@Type='" + Screens + "TpuWndDiagnosis']");
+        }
+
         [Fact]
         public void AFailingCheckKeepsTheDiagnosisOpenWithItsDetails()
         {
             using (TpuApplication application = Pendant.Start(configuration =>
-                ((XmlElement)configuration.SelectSingleNode("/TPU/PlugIns/PlugIn[@Type='" + Screens + "TpuWndDiagnosis']"))
-                    .SetAttribute("Items", Screens + "DocumentationCheck;DRAVEVIO.Robotics.Paint.TPU.Tests.FailingCheck;DRAVEVIO.Robotics.Paint.TPU.DataManager")))
+                DiagnosisPlugIn(configuration).SetAttribute("Items", Screens + "DocumentationCheck;DRAVEVIO.Robotics.Paint.TPU.Tests.FailingCheck;DRAVEVIO.Robotics.Paint.TPU.DataManager")))
             {
                 Pendant.Pump(() => application.ActiveScreen is TpuWndDiagnosis);
                 TpuWndDiagnosis diagnosis = (TpuWndDiagnosis)application.ActiveScreen;
@@ -159,6 +175,22 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 Assert.Equal("No paint pressure", details.Text);
                 application.Press(enumKeys.Up);
                 Assert.Equal(string.Empty, details.Text);
+            }
+
+            // A check that throws has failed too, with the exception's message as its details.
+            using (TpuApplication application = Pendant.Start(configuration =>
+                DiagnosisPlugIn(configuration).SetAttribute("Items", Screens + "DocumentationCheck;DRAVEVIO.Robotics.Paint.TPU.Tests.ThrowingCheck")))
+            {
+                Pendant.Pump(() => application.ActiveScreen is TpuWndDiagnosis);
+                TpuWndDiagnosis diagnosis = (TpuWndDiagnosis)application.ActiveScreen;
+                TpuGrid grid = diagnosis.Controls.OfType<TpuGrid>().Single();
+                Pendant.Pump(() => grid.Items.Rows == 2 && grid.Items[1, 1].Text == "Failed");
+                Pendant.Pump();
+
+                Assert.Same(diagnosis, application.ActiveScreen);
+                Assert.Equal(new[] { "Paint pump", "Failed" }, new[] { grid.Items[0, 1].Text, grid.Items[1, 1].Text });
+                application.Press(enumKeys.Down);
+                Assert.Equal("The pump does not answer", diagnosis.Controls.OfType<TpuTextBox>().Single().Text);
             }
         }
 
@@ -190,6 +222,18 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
                 TpuWindowBase select = Assert.IsType<TpuWndSelect>(application.ActiveScreen);
                 application.Press(enumKeys.F1);
                 Assert.Same(select, application.ActiveScreen);
+            }
+
+            // Without a main window or the diagnosis no screen is active: F1 finds no page either.
+            using (TpuApplication application = Pendant.Start(configuration =>
+            {
+                XmlElement root = configuration.DocumentElement;
+                root.RemoveChild(root.SelectSingleNode("Main"));
+                DiagnosisPlugIn(configuration).ParentNode.RemoveChild(DiagnosisPlugIn(configuration));
+            }))
+            {
+                application.Press(enumKeys.F1);
+                Assert.Null(application.ActiveScreen);
             }
         }
 

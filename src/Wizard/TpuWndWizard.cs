@@ -59,6 +59,12 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Wizard
         {
             this.m_lstPages.Add(page);
             // Clearing the active page means the next activation starts from the first page again.
+            // The page shown so far is deactivated and removed first, as ActivatePage does.
+            if (this.m_ActivePage != null)
+            {
+                this.m_ActivePage.Deactivate();
+                this.Controls.Remove(this.m_ActivePage);
+            }
             this.m_ActivePage = null;
         }
 
@@ -267,14 +273,18 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens.Wizard
             {
                 foreach (TpuWndWizardPage page in this.Pages)
                 {
-                    // Pages get no XML configuration of their own. A failing page is logged and
-                    // stops the remaining pages from initializing.
-                    page.Initialize(iTpuApplication, null);
+                    // Pages get no XML configuration of their own. A failing page is logged,
+                    // stops the remaining pages from initializing and fails the wizard.
+                    if (!page.Initialize(iTpuApplication, null))
+                    {
+                        return false;
+                    }
                 }
             }
             catch (System.Exception exc)
             {
                 DRAVEVIO.Robotics.Paint.Logging.Log.Exception(exc);
+                return false;
             }
 
             return true;
