@@ -47,7 +47,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
         private bool _cursorVisible = true;
         private bool _cursorBlink;
         private System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer();
-        private int _timernterval = 500;
+        private int _timerInterval = 500;
         private Rectangle _rectCursor;
         private NavigationDirection _previousNavigationDirection = NavigationDirection.Right;
 
@@ -143,7 +143,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
 
             _value = new System.Text.StringBuilder();
 
-            _timer.Interval = _timernterval;
+            _timer.Interval = _timerInterval;
             _timer.Tick += new EventHandler(_timer_Tick);
             // Starts the blink timer, so the cursor toggles every 500 ms from construction.
             CursorBlink = true;

@@ -28,7 +28,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
         }
 
         /// <summary>
-        /// Implements the initialization of the LanuageSelection dialog.
+        /// Implements the initialization of the language selection dialog.
         /// </summary>
         /// <param name="iTpuApplication">Object from where the dialog is launched.</param>
         /// <param name="xmlConfiguration">Xml configuration of the object.</param>

@@ -49,7 +49,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             }
         }
 
-        protected override bool InititalizeMenuSystem(ITpuApplication iTpuApplication, XmlNode xmlConfiguration)
+        protected override bool InitializeMenuSystem(ITpuApplication iTpuApplication, XmlNode xmlConfiguration)
         {
             m_lvScreens.Items.Clear();
 

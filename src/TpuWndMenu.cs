@@ -88,7 +88,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
         /// Rebuilds the menu from the "Screen" child elements of the configuration. Always returns
         /// true, even when no screen could be created.
         /// </summary>
-        protected virtual bool InititalizeMenuSystem(ITpuApplication iTpuApplication, XmlNode xmlConfiguration)
+        protected virtual bool InitializeMenuSystem(ITpuApplication iTpuApplication, XmlNode xmlConfiguration)
         {
             // Clearing first keeps a repeated initialization from adding every screen twice.
             m_lvScreens.Items.Clear();
@@ -119,7 +119,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             {
                 Log.Exception( ex );
             }
-            // we will later on use the stringt name as the name in the menu.
+            // we will later on use the string name as the name in the menu.
 
             foreach ( XmlElement e in xmlConfiguration.SelectNodes("Screen"))
             {
@@ -160,7 +160,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 return false;
             }
 
-            return InititalizeMenuSystem(iTpuApplication, xmlConfiguration);
+            return InitializeMenuSystem(iTpuApplication, xmlConfiguration);
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
     /// </summary>
     public class TpuWndTitleBar : TpuWindowBase
     {
-        private bool m_UseGadient;
+        private bool m_UseGradient;
         private Color m_colorLeft;
         private Color m_colorRight;
 
@@ -94,7 +94,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             // does not cover this.
             if (xmlConfiguration == null)
             {
-                Log.Msg(Log.Severity.Error, this.GetType().ToString() + "::TpuInititalize(...): xmlConfiguration is null");
+                Log.Msg(Log.Severity.Error, this.GetType().ToString() + "::TpuInitialize(...): xmlConfiguration is null");
                 return false;
             }
 
@@ -269,7 +269,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                     // with only one of them, the plain background remains.
                     if (element != null && element.HasAttribute("ColorLeft") && element.HasAttribute("ColorRight"))
                     {
-                        this.m_UseGadient = true;
+                        this.m_UseGradient = true;
                         this.m_colorLeft = Convert.ToColor(element.GetAttribute("ColorLeft"));
                         this.m_colorRight = Convert.ToColor(element.GetAttribute("ColorRight"));
                     }
@@ -291,7 +291,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             {
                 base.TpuDrawBackground(graphics, rect, offset);
 
-                if (m_UseGadient)
+                if (m_UseGradient)
                 {
                     Rectangle rc = this.ClientRectangle;
                     // The client rectangle is shifted by the drawing offset so the gradient lines
