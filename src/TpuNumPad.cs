@@ -243,7 +243,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
         /// </summary>
         internal void SetOkButton()
         {
-            _button = GetButton((byte)ButtonType.ok);
+            _button = GetButton((int)ButtonType.ok);
             Invalidate();
         }
 
@@ -281,7 +281,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
 
         internal void SetDefaultSelection()
         {
-            _button = GetButton((byte)ButtonType.n0);
+            _button = GetButton((int)ButtonType.n0);
             Invalidate();
         }
 

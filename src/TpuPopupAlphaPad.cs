@@ -106,7 +106,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 case enumKeys.ESC:
                     // Escape works in two steps: the first press moves the highlight to OK, and a
                     // second press while OK is highlighted closes the window as cancelled.
-                    if (tpuAlphaPad.SelectedButton().Type != (byte)TpuAlphaPad.ButtonType.ok)
+                    if (tpuAlphaPad.SelectedButton().Type != (int)TpuAlphaPad.ButtonType.ok)
                     {
                         tpuAlphaPad.SetOkButton();
                     }
@@ -121,7 +121,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 case enumKeys.ENTER:
                     // Enter closes only on OK. On any other button it goes to the base class here,
                     // and the pad acts on it in OnTpuKeyChar.
-                    if (tpuAlphaPad.SelectedButton().Type == (byte)TpuAlphaPad.ButtonType.ok)
+                    if (tpuAlphaPad.SelectedButton().Type == (int)TpuAlphaPad.ButtonType.ok)
                     {
                         DialogResult = DialogResult.OK;
                         TpuFinishWindow();
@@ -200,8 +200,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
         public bool SetSymbolsEnabled
         {
             // The symbols button is enabled or disabled on the pad itself.
-            set { tpuAlphaPad.GetButton((byte)TpuAlphaPad.ButtonType.symbols).SetEnabled(value); }
-            get { return tpuAlphaPad.GetButton((byte)TpuAlphaPad.ButtonType.symbols).Enabled; }
+            set { tpuAlphaPad.GetButton((int)TpuAlphaPad.ButtonType.symbols).SetEnabled(value); }
+            get { return tpuAlphaPad.GetButton((int)TpuAlphaPad.ButtonType.symbols).Enabled; }
         }
 
         public void FilterSymbols(Char[] symbols)

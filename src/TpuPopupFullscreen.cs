@@ -105,16 +105,16 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
         /// </summary>
         private void Cleanup()
         {
-            List<TpuButton> _controls = new List<TpuButton>();
+            List<TpuButton> buttons = new List<TpuButton>();
             foreach (Control c in Controls)
             {
                 if (c is TpuButton)
-                { _controls.Add((TpuButton)c); }
+                { buttons.Add((TpuButton)c); }
             }
-            foreach (TpuButton _control in _controls)
+            foreach (TpuButton button in buttons)
             {
-                _control.OnEnter -= tpuButton_OnEnter;
-                Controls.Remove(_control);
+                button.OnEnter -= tpuButton_OnEnter;
+                Controls.Remove(button);
             }
         }
 
@@ -160,7 +160,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 nav_right = lastButton.TabIndex;
 
                 xpos -= width + spacing;
-                nav_right = lastButton.TabIndex;
             }
 
             if ((m_Buttons & Buttons.Close) != 0)
@@ -182,7 +181,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 nav_right = lastButton.TabIndex;
 
                 xpos -= width + spacing;
-                nav_right = lastButton.TabIndex;
             }
 
             if ((m_Buttons & Buttons.No) != 0)
@@ -206,7 +204,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 nav_right = lastButton.TabIndex;
 
                 xpos -= width + spacing;
-                nav_right = lastButton.TabIndex;
             }
 
             if ((m_Buttons & Buttons.Ok) != 0)
@@ -228,7 +225,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 nav_right = lastButton.TabIndex;
 
                 xpos -= width + spacing;
-                nav_right = lastButton.TabIndex;
             }
 
             if ((m_Buttons & Buttons.Yes) != 0)
@@ -248,8 +244,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 lastButton.TabIndex = tabid++;
                 lastButton.TpuNavigateLeft = nav_left;
                 lastButton.TpuNavigateRight = nav_right;
-                nav_right = lastButton.TabIndex;
-
                 nav_right = lastButton.TabIndex;
             }
 

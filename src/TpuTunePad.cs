@@ -151,10 +151,10 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
       switch (_button.Type)
       {
         case (int)ButtonType.plus:
-          Value = (double)ValidateMaxMin((double)(oldValue += _increment));
+          Value = ValidateMaxMin(oldValue + _increment);
           break;
         case (int)ButtonType.minus:
-          Value = (double)ValidateMaxMin((double)(oldValue -= _increment));
+          Value = ValidateMaxMin(oldValue - _increment);
           break;
         case (int)ButtonType.ok:
           return;

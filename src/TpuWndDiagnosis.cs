@@ -124,7 +124,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
 
             // If all checks passed, the window closes by itself unless its parent is a TpuWndMenu.
             // After a failure it always stays open.
-            if ((bool)data && !((TpuGetParentWindow() as TpuWndMenu) is TpuWndMenu))
+            if ((bool)data && !(TpuGetParentWindow() is TpuWndMenu))
                 TpuFinishWindow();
         } // END TpuInitializeDataFinished
 

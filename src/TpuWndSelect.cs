@@ -112,16 +112,14 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
 
             foreach (var item in this.m_lstItems)
             {
+                // AddRow returns the new row count, so subtracting 1 gives the index of the row
+                // just added.
+                int i = this.listviewItems.Items.AddRow()-1;
+                this.listviewItems.Items[0, i].Tag = item;
+                this.listviewItems.Items[0, i].Text = item.ToString();
+                if (previousSelection == item)
                 {
-                    // AddRow returns the new row count, so subtracting 1 gives the index of the
-                    // row just added.
-                    int i = this.listviewItems.Items.AddRow()-1;
-                    this.listviewItems.Items[0, i].Tag = item;
-                    this.listviewItems.Items[0, i].Text = item.ToString();
-                    if (previousSelection == item)
-                    {
-                        this.listviewItems.Row = i;
-                    }
+                    this.listviewItems.Row = i;
                 }
             }
         }
@@ -133,13 +131,13 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             // The chosen item is taken from the row Tag, not from the text, so items with
             // identical ToString output stay distinct. If no cell is returned, the previous
             // Selection is kept.
-            var temp = this.listviewItems.Items[0, this.listviewItems.Row];
-            if (temp == null)
+            var cell = this.listviewItems.Items[0, this.listviewItems.Row];
+            if (cell == null)
             {
                 return;
             }
 
-            this.m_Selection = temp.Tag;
+            this.m_Selection = cell.Tag;
         }
 
         internal override bool TpuKeyDown(TpuKeyEventArgs keyCode)

@@ -122,7 +122,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                             {
                                 // The Type attribute is the name passed to DataManager.GetObject.
                                 // A missing or empty Type skips the entry.
-                                itemType = ((XmlNode)element.Attributes["Type"]).Value;
+                                itemType = element.Attributes["Type"].Value;
                             }
                             else
                             {
@@ -170,7 +170,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                                     {
                                         if (element.HasAttribute("Text"))
                                         {
-                                            control.Text = ((XmlNode)element.Attributes["Text"]).Value;
+                                            control.Text = element.Attributes["Text"].Value;
                                         }
                                     } catch
                                     {
@@ -181,7 +181,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                                         {
                                             // A Width that does not parse is ignored silently, and
                                             // the control keeps its default width.
-                                            control.Width = int.Parse(((XmlNode)element.Attributes["Width"]).Value);
+                                            control.Width = int.Parse(element.Attributes["Width"].Value);
                                         }
                                     } catch { }
 
@@ -253,14 +253,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                         }
                         catch (Exception e)
                         {
-                            if (control != null)
-                            {
-                                Log.Exception(e);
-                            }
-                            else
-                            {
-                                Log.Exception(e);
-                            }
+                            Log.Exception(e);
                         }
                     }
 
