@@ -43,9 +43,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
 
     public TpuAlphaPad()
     {
-      // Used as the width of most keys, despite its name. Each key is 25 wide and sits 25 apart
-      // from the next, so neighbouring keys touch.
-      const int alignHeight = 25;
+      // The width of most keys. Each key is 25 wide and sits 25 apart from the next, so
+      // neighbouring keys touch.
+      const int keyWidth = 25;
       const int deleteWidth = 40;
       const int okWidth = 50;
       const int spaceWidth = 95;
@@ -64,49 +64,49 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
       // The argument order is label, id, x, y, width, height, then the left, right, up and down
       // neighbours. Left and right wrap around within each row, so 1 moves left to 0. Up from the
       // digit row wraps to the bottom row.
-      _buttons.Add(new Button("1", (int)ButtonType.n1, _positions[0][0, 0], _positions[0][0, 1], alignHeight, height, (int)ButtonType.n0, (int)ButtonType.n2, (int)ButtonType.symbols, (int)ButtonType.q));
-      _buttons.Add(new Button("2", (int)ButtonType.n2, _positions[0][1, 0], _positions[0][1, 1], alignHeight, height, (int)ButtonType.n1, (int)ButtonType.n3, (int)ButtonType.symbols, (int)ButtonType.w));
-      _buttons.Add(new Button("3", (int)ButtonType.n3, _positions[0][2, 0], _positions[0][2, 1], alignHeight, height, (int)ButtonType.n2, (int)ButtonType.n4, (int)ButtonType.space, (int)ButtonType.e));
-      _buttons.Add(new Button("4", (int)ButtonType.n4, _positions[0][3, 0], _positions[0][3, 1], alignHeight, height, (int)ButtonType.n3, (int)ButtonType.n5, (int)ButtonType.space, (int)ButtonType.r));
-      _buttons.Add(new Button("5", (int)ButtonType.n5, _positions[0][4, 0], _positions[0][4, 1], alignHeight, height, (int)ButtonType.n4, (int)ButtonType.n6, (int)ButtonType.space, (int)ButtonType.t));
-      _buttons.Add(new Button("6", (int)ButtonType.n6, _positions[0][5, 0], _positions[0][5, 1], alignHeight, height, (int)ButtonType.n5, (int)ButtonType.n7, (int)ButtonType.space, (int)ButtonType.y));
-      _buttons.Add(new Button("7", (int)ButtonType.n7, _positions[0][6, 0], _positions[0][6, 1], alignHeight, height, (int)ButtonType.n6, (int)ButtonType.n8, (int)ButtonType.left, (int)ButtonType.u));
-      _buttons.Add(new Button("8", (int)ButtonType.n8, _positions[0][7, 0], _positions[0][7, 1], alignHeight, height, (int)ButtonType.n7, (int)ButtonType.n9, (int)ButtonType.right, (int)ButtonType.i));
-      _buttons.Add(new Button("9", (int)ButtonType.n9, _positions[0][8, 0], _positions[0][8, 1], alignHeight, height, (int)ButtonType.n8, (int)ButtonType.n0, (int)ButtonType.ok, (int)ButtonType.o));
-      _buttons.Add(new Button("0", (int)ButtonType.n0, _positions[0][9, 0], _positions[0][9, 1], alignHeight, height, (int)ButtonType.n9, (int)ButtonType.n1, (int)ButtonType.ok, (int)ButtonType.p));
+      _buttons.Add(new Button("1", (int)ButtonType.n1, _positions[0][0, 0], _positions[0][0, 1], keyWidth, height, (int)ButtonType.n0, (int)ButtonType.n2, (int)ButtonType.symbols, (int)ButtonType.q));
+      _buttons.Add(new Button("2", (int)ButtonType.n2, _positions[0][1, 0], _positions[0][1, 1], keyWidth, height, (int)ButtonType.n1, (int)ButtonType.n3, (int)ButtonType.symbols, (int)ButtonType.w));
+      _buttons.Add(new Button("3", (int)ButtonType.n3, _positions[0][2, 0], _positions[0][2, 1], keyWidth, height, (int)ButtonType.n2, (int)ButtonType.n4, (int)ButtonType.space, (int)ButtonType.e));
+      _buttons.Add(new Button("4", (int)ButtonType.n4, _positions[0][3, 0], _positions[0][3, 1], keyWidth, height, (int)ButtonType.n3, (int)ButtonType.n5, (int)ButtonType.space, (int)ButtonType.r));
+      _buttons.Add(new Button("5", (int)ButtonType.n5, _positions[0][4, 0], _positions[0][4, 1], keyWidth, height, (int)ButtonType.n4, (int)ButtonType.n6, (int)ButtonType.space, (int)ButtonType.t));
+      _buttons.Add(new Button("6", (int)ButtonType.n6, _positions[0][5, 0], _positions[0][5, 1], keyWidth, height, (int)ButtonType.n5, (int)ButtonType.n7, (int)ButtonType.space, (int)ButtonType.y));
+      _buttons.Add(new Button("7", (int)ButtonType.n7, _positions[0][6, 0], _positions[0][6, 1], keyWidth, height, (int)ButtonType.n6, (int)ButtonType.n8, (int)ButtonType.left, (int)ButtonType.u));
+      _buttons.Add(new Button("8", (int)ButtonType.n8, _positions[0][7, 0], _positions[0][7, 1], keyWidth, height, (int)ButtonType.n7, (int)ButtonType.n9, (int)ButtonType.right, (int)ButtonType.i));
+      _buttons.Add(new Button("9", (int)ButtonType.n9, _positions[0][8, 0], _positions[0][8, 1], keyWidth, height, (int)ButtonType.n8, (int)ButtonType.n0, (int)ButtonType.ok, (int)ButtonType.o));
+      _buttons.Add(new Button("0", (int)ButtonType.n0, _positions[0][9, 0], _positions[0][9, 1], keyWidth, height, (int)ButtonType.n9, (int)ButtonType.n1, (int)ButtonType.ok, (int)ButtonType.p));
 
-      _buttons.Add(new Button("Q", (int)ButtonType.q, _positions[1][0, 0], _positions[1][0, 1], alignHeight, height, (int)ButtonType.p, (int)ButtonType.w, (int)ButtonType.n1, (int)ButtonType.a));
-      _buttons.Add(new Button("W", (int)ButtonType.w, _positions[1][1, 0], _positions[1][1, 1], alignHeight, height, (int)ButtonType.q, (int)ButtonType.e, (int)ButtonType.n2, (int)ButtonType.s));
-      _buttons.Add(new Button("E", (int)ButtonType.e, _positions[1][2, 0], _positions[1][2, 1], alignHeight, height, (int)ButtonType.w, (int)ButtonType.r, (int)ButtonType.n3, (int)ButtonType.d));
-      _buttons.Add(new Button("R", (int)ButtonType.r, _positions[1][3, 0], _positions[1][3, 1], alignHeight, height, (int)ButtonType.e, (int)ButtonType.t, (int)ButtonType.n4, (int)ButtonType.f));
-      _buttons.Add(new Button("T", (int)ButtonType.t, _positions[1][4, 0], _positions[1][4, 1], alignHeight, height, (int)ButtonType.r, (int)ButtonType.y, (int)ButtonType.n5, (int)ButtonType.g));
-      _buttons.Add(new Button("Y", (int)ButtonType.y, _positions[1][5, 0], _positions[1][5, 1], alignHeight, height, (int)ButtonType.t, (int)ButtonType.u, (int)ButtonType.n6, (int)ButtonType.h));
-      _buttons.Add(new Button("U", (int)ButtonType.u, _positions[1][6, 0], _positions[1][6, 1], alignHeight, height, (int)ButtonType.y, (int)ButtonType.i, (int)ButtonType.n7, (int)ButtonType.j));
-      _buttons.Add(new Button("I", (int)ButtonType.i, _positions[1][7, 0], _positions[1][7, 1], alignHeight, height, (int)ButtonType.u, (int)ButtonType.o, (int)ButtonType.n8, (int)ButtonType.k));
-      _buttons.Add(new Button("O", (int)ButtonType.o, _positions[1][8, 0], _positions[1][8, 1], alignHeight, height, (int)ButtonType.i, (int)ButtonType.p, (int)ButtonType.n9, (int)ButtonType.l));
+      _buttons.Add(new Button("Q", (int)ButtonType.q, _positions[1][0, 0], _positions[1][0, 1], keyWidth, height, (int)ButtonType.p, (int)ButtonType.w, (int)ButtonType.n1, (int)ButtonType.a));
+      _buttons.Add(new Button("W", (int)ButtonType.w, _positions[1][1, 0], _positions[1][1, 1], keyWidth, height, (int)ButtonType.q, (int)ButtonType.e, (int)ButtonType.n2, (int)ButtonType.s));
+      _buttons.Add(new Button("E", (int)ButtonType.e, _positions[1][2, 0], _positions[1][2, 1], keyWidth, height, (int)ButtonType.w, (int)ButtonType.r, (int)ButtonType.n3, (int)ButtonType.d));
+      _buttons.Add(new Button("R", (int)ButtonType.r, _positions[1][3, 0], _positions[1][3, 1], keyWidth, height, (int)ButtonType.e, (int)ButtonType.t, (int)ButtonType.n4, (int)ButtonType.f));
+      _buttons.Add(new Button("T", (int)ButtonType.t, _positions[1][4, 0], _positions[1][4, 1], keyWidth, height, (int)ButtonType.r, (int)ButtonType.y, (int)ButtonType.n5, (int)ButtonType.g));
+      _buttons.Add(new Button("Y", (int)ButtonType.y, _positions[1][5, 0], _positions[1][5, 1], keyWidth, height, (int)ButtonType.t, (int)ButtonType.u, (int)ButtonType.n6, (int)ButtonType.h));
+      _buttons.Add(new Button("U", (int)ButtonType.u, _positions[1][6, 0], _positions[1][6, 1], keyWidth, height, (int)ButtonType.y, (int)ButtonType.i, (int)ButtonType.n7, (int)ButtonType.j));
+      _buttons.Add(new Button("I", (int)ButtonType.i, _positions[1][7, 0], _positions[1][7, 1], keyWidth, height, (int)ButtonType.u, (int)ButtonType.o, (int)ButtonType.n8, (int)ButtonType.k));
+      _buttons.Add(new Button("O", (int)ButtonType.o, _positions[1][8, 0], _positions[1][8, 1], keyWidth, height, (int)ButtonType.i, (int)ButtonType.p, (int)ButtonType.n9, (int)ButtonType.l));
       // Down from P goes to L because the home row has only nine keys.
-      _buttons.Add(new Button("P", (int)ButtonType.p, _positions[1][9, 0], _positions[1][9, 1], alignHeight, height, (int)ButtonType.o, (int)ButtonType.q, (int)ButtonType.n0, (int)ButtonType.l));
+      _buttons.Add(new Button("P", (int)ButtonType.p, _positions[1][9, 0], _positions[1][9, 1], keyWidth, height, (int)ButtonType.o, (int)ButtonType.q, (int)ButtonType.n0, (int)ButtonType.l));
 
-      _buttons.Add(new Button("A", (int)ButtonType.a, _positions[2][0, 0], _positions[2][0, 1], alignHeight, height, (int)ButtonType.l, (int)ButtonType.s, (int)ButtonType.q, (int)ButtonType.shift));
-      _buttons.Add(new Button("S", (int)ButtonType.s, _positions[2][1, 0], _positions[2][1, 1], alignHeight, height, (int)ButtonType.a, (int)ButtonType.d, (int)ButtonType.w, (int)ButtonType.z));
-      _buttons.Add(new Button("D", (int)ButtonType.d, _positions[2][2, 0], _positions[2][2, 1], alignHeight, height, (int)ButtonType.s, (int)ButtonType.f, (int)ButtonType.e, (int)ButtonType.x));
-      _buttons.Add(new Button("F", (int)ButtonType.f, _positions[2][3, 0], _positions[2][3, 1], alignHeight, height, (int)ButtonType.d, (int)ButtonType.g, (int)ButtonType.r, (int)ButtonType.c));
-      _buttons.Add(new Button("G", (int)ButtonType.g, _positions[2][4, 0], _positions[2][4, 1], alignHeight, height, (int)ButtonType.f, (int)ButtonType.h, (int)ButtonType.t, (int)ButtonType.v));
-      _buttons.Add(new Button("H", (int)ButtonType.h, _positions[2][5, 0], _positions[2][5, 1], alignHeight, height, (int)ButtonType.g, (int)ButtonType.j, (int)ButtonType.y, (int)ButtonType.b));
-      _buttons.Add(new Button("J", (int)ButtonType.j, _positions[2][6, 0], _positions[2][6, 1], alignHeight, height, (int)ButtonType.h, (int)ButtonType.k, (int)ButtonType.u, (int)ButtonType.n));
-      _buttons.Add(new Button("K", (int)ButtonType.k, _positions[2][7, 0], _positions[2][7, 1], alignHeight, height, (int)ButtonType.j, (int)ButtonType.l, (int)ButtonType.i, (int)ButtonType.m));
+      _buttons.Add(new Button("A", (int)ButtonType.a, _positions[2][0, 0], _positions[2][0, 1], keyWidth, height, (int)ButtonType.l, (int)ButtonType.s, (int)ButtonType.q, (int)ButtonType.shift));
+      _buttons.Add(new Button("S", (int)ButtonType.s, _positions[2][1, 0], _positions[2][1, 1], keyWidth, height, (int)ButtonType.a, (int)ButtonType.d, (int)ButtonType.w, (int)ButtonType.z));
+      _buttons.Add(new Button("D", (int)ButtonType.d, _positions[2][2, 0], _positions[2][2, 1], keyWidth, height, (int)ButtonType.s, (int)ButtonType.f, (int)ButtonType.e, (int)ButtonType.x));
+      _buttons.Add(new Button("F", (int)ButtonType.f, _positions[2][3, 0], _positions[2][3, 1], keyWidth, height, (int)ButtonType.d, (int)ButtonType.g, (int)ButtonType.r, (int)ButtonType.c));
+      _buttons.Add(new Button("G", (int)ButtonType.g, _positions[2][4, 0], _positions[2][4, 1], keyWidth, height, (int)ButtonType.f, (int)ButtonType.h, (int)ButtonType.t, (int)ButtonType.v));
+      _buttons.Add(new Button("H", (int)ButtonType.h, _positions[2][5, 0], _positions[2][5, 1], keyWidth, height, (int)ButtonType.g, (int)ButtonType.j, (int)ButtonType.y, (int)ButtonType.b));
+      _buttons.Add(new Button("J", (int)ButtonType.j, _positions[2][6, 0], _positions[2][6, 1], keyWidth, height, (int)ButtonType.h, (int)ButtonType.k, (int)ButtonType.u, (int)ButtonType.n));
+      _buttons.Add(new Button("K", (int)ButtonType.k, _positions[2][7, 0], _positions[2][7, 1], keyWidth, height, (int)ButtonType.j, (int)ButtonType.l, (int)ButtonType.i, (int)ButtonType.m));
       // Right from L wraps to A, and down from L goes to delete.
-      _buttons.Add(new Button("L", (int)ButtonType.l, _positions[2][8, 0], _positions[2][8, 1], alignHeight, height, (int)ButtonType.k, (int)ButtonType.a, (int)ButtonType.o, (int)ButtonType.delete));
+      _buttons.Add(new Button("L", (int)ButtonType.l, _positions[2][8, 0], _positions[2][8, 1], keyWidth, height, (int)ButtonType.k, (int)ButtonType.a, (int)ButtonType.o, (int)ButtonType.delete));
 
       // Shift and delete are the two ends of row 3, so left and right wrap between them.
       _buttons.Add(new Button("Shift", (int)ButtonType.shift, _positions[3][0, 0], _positions[3][0, 1], deleteWidth, height, (int)ButtonType.delete, (int)ButtonType.z, (int)ButtonType.a, (int)ButtonType.symbols));
-      _buttons.Add(new Button("Z", (int)ButtonType.z, _positions[3][1, 0], _positions[3][1, 1], alignHeight, height, (int)ButtonType.shift, (int)ButtonType.x, (int)ButtonType.s, (int)ButtonType.space));
-      _buttons.Add(new Button("X", (int)ButtonType.x, _positions[3][2, 0], _positions[3][2, 1], alignHeight, height, (int)ButtonType.z, (int)ButtonType.c, (int)ButtonType.d, (int)ButtonType.space));
-      _buttons.Add(new Button("C", (int)ButtonType.c, _positions[3][3, 0], _positions[3][3, 1], alignHeight, height, (int)ButtonType.x, (int)ButtonType.v, (int)ButtonType.f, (int)ButtonType.space));
-      _buttons.Add(new Button("V", (int)ButtonType.v, _positions[3][4, 0], _positions[3][4, 1], alignHeight, height, (int)ButtonType.c, (int)ButtonType.b, (int)ButtonType.g, (int)ButtonType.space));
-      _buttons.Add(new Button("B", (int)ButtonType.b, _positions[3][5, 0], _positions[3][5, 1], alignHeight, height, (int)ButtonType.v, (int)ButtonType.n, (int)ButtonType.h, (int)ButtonType.left));
-      _buttons.Add(new Button("N", (int)ButtonType.n, _positions[3][6, 0], _positions[3][6, 1], alignHeight, height, (int)ButtonType.b, (int)ButtonType.m, (int)ButtonType.j, (int)ButtonType.right));
-      _buttons.Add(new Button("M", (int)ButtonType.m, _positions[3][7, 0], _positions[3][7, 1], alignHeight, height, (int)ButtonType.n, (int)ButtonType.delete, (int)ButtonType.k, (int)ButtonType.ok));
+      _buttons.Add(new Button("Z", (int)ButtonType.z, _positions[3][1, 0], _positions[3][1, 1], keyWidth, height, (int)ButtonType.shift, (int)ButtonType.x, (int)ButtonType.s, (int)ButtonType.space));
+      _buttons.Add(new Button("X", (int)ButtonType.x, _positions[3][2, 0], _positions[3][2, 1], keyWidth, height, (int)ButtonType.z, (int)ButtonType.c, (int)ButtonType.d, (int)ButtonType.space));
+      _buttons.Add(new Button("C", (int)ButtonType.c, _positions[3][3, 0], _positions[3][3, 1], keyWidth, height, (int)ButtonType.x, (int)ButtonType.v, (int)ButtonType.f, (int)ButtonType.space));
+      _buttons.Add(new Button("V", (int)ButtonType.v, _positions[3][4, 0], _positions[3][4, 1], keyWidth, height, (int)ButtonType.c, (int)ButtonType.b, (int)ButtonType.g, (int)ButtonType.space));
+      _buttons.Add(new Button("B", (int)ButtonType.b, _positions[3][5, 0], _positions[3][5, 1], keyWidth, height, (int)ButtonType.v, (int)ButtonType.n, (int)ButtonType.h, (int)ButtonType.left));
+      _buttons.Add(new Button("N", (int)ButtonType.n, _positions[3][6, 0], _positions[3][6, 1], keyWidth, height, (int)ButtonType.b, (int)ButtonType.m, (int)ButtonType.j, (int)ButtonType.right));
+      _buttons.Add(new Button("M", (int)ButtonType.m, _positions[3][7, 0], _positions[3][7, 1], keyWidth, height, (int)ButtonType.n, (int)ButtonType.delete, (int)ButtonType.k, (int)ButtonType.ok));
       // The id is delete. OnEnter and DrawButtonSymbol switch on the id, not on this label, so the
       // label text does not decide what the key does.
       _buttons.Add(new Button("«", (int)ButtonType.delete, _positions[3][8, 0], _positions[3][8, 1], deleteWidth, height, (int)ButtonType.m, (int)ButtonType.shift, (int)ButtonType.l, (int)ButtonType.ok));
@@ -114,8 +114,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
       // Row 4 wraps as well: left from Sym goes to OK, and right from OK goes to Sym.
       _buttons.Add(new Button("Sym", (int)ButtonType.symbols, _positions[4][0, 0], _positions[4][0, 1], okWidth, height, (int)ButtonType.ok, (int)ButtonType.space, (int)ButtonType.shift, (int)ButtonType.n1));
       _buttons.Add(new Button("_", (int)ButtonType.space, _positions[4][1, 0], _positions[4][1, 1], spaceWidth, height, (int)ButtonType.symbols, (int)ButtonType.left, (int)ButtonType.z, (int)ButtonType.n3));
-      _buttons.Add(new Button("<", (int)ButtonType.left, _positions[4][2, 0], _positions[4][2, 1], alignHeight, height, (int)ButtonType.space, (int)ButtonType.right, (int)ButtonType.b, (int)ButtonType.n7));
-      _buttons.Add(new Button(">", (int)ButtonType.right, _positions[4][3, 0], _positions[4][3, 1], alignHeight, height, (int)ButtonType.left, (int)ButtonType.ok, (int)ButtonType.n, (int)ButtonType.n8));
+      _buttons.Add(new Button("<", (int)ButtonType.left, _positions[4][2, 0], _positions[4][2, 1], keyWidth, height, (int)ButtonType.space, (int)ButtonType.right, (int)ButtonType.b, (int)ButtonType.n7));
+      _buttons.Add(new Button(">", (int)ButtonType.right, _positions[4][3, 0], _positions[4][3, 1], keyWidth, height, (int)ButtonType.left, (int)ButtonType.ok, (int)ButtonType.n, (int)ButtonType.n8));
       _buttons.Add(new Button("OK", (int)ButtonType.ok, _positions[4][4, 0], _positions[4][4, 1], okWidth, height, (int)ButtonType.right, (int)ButtonType.symbols, (int)ButtonType.m, (int)ButtonType.n9));
 
       // This must match the shift key's x, y, width and height in _buttons.

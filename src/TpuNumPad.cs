@@ -15,8 +15,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
     {
         /// <summary>
         /// The member order fixes the numbers: n0..n9 are 0..9, then plusMinus 10, dot 11, left 12,
-        /// delete 13, right 14, ok 15. These must match the numbers given to the buttons in the
-        /// constructor.
+        /// delete 13, right 14, ok 15. OnEnter relies on each digit button's id being its own
+        /// digit.
         /// </summary>
         internal enum ButtonType
         {
@@ -93,24 +93,24 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             _positions[2] = new int[3, 2] { { 6, 97 }, { 31, 97 }, { 56, 97 } };
             _positions[3] = new int[4, 2] { { 6, 118 }, { 31, 118 }, { 56, 118 }, { 81, 118 } };
             _positions[4] = new int[3, 2] { { 6, 139 }, { 81, 139 }, { 106, 139 } };
-            // The last four numbers point to other buttons using the same numbering, so navigation
-            // wraps. For example, "1" lists 3, 2, 15 and 4, which reach "3", "2", OK and "4".
-            _buttons.Add(new Button("1", 1, _positions[0][0, 0], _positions[0][0, 1], wCell, hCell, 3, 2, 15, 4));
-            _buttons.Add(new Button("2", 2, _positions[0][1, 0], _positions[0][1, 1], wCell, hCell, 1, 3, 15, 5));
-            _buttons.Add(new Button("3", 3, _positions[0][2, 0], _positions[0][2, 1], wCell, hCell, 2, 1, 15, 6));
-            _buttons.Add(new Button("4", 4, _positions[1][0, 0], _positions[1][0, 1], wCell, hCell, 6, 5, 1, 7));
-            _buttons.Add(new Button("5", 5, _positions[1][1, 0], _positions[1][1, 1], wCell, hCell, 4, 6, 2, 8));
-            _buttons.Add(new Button("6", 6, _positions[1][2, 0], _positions[1][2, 1], wCell, hCell, 5, 4, 3, 9));
-            _buttons.Add(new Button("7", 7, _positions[2][0, 0], _positions[2][0, 1], wCell, hCell, 9, 8, 4, 10));
-            _buttons.Add(new Button("8", 8, _positions[2][1, 0], _positions[2][1, 1], wCell, hCell, 7, 9, 5, 0));
-            _buttons.Add(new Button("9", 9, _positions[2][2, 0], _positions[2][2, 1], wCell, hCell, 8, 7, 6, 11));
-            _buttons.Add(new Button("±", 10, _positions[3][0, 0], _positions[3][0, 1], wCell, hCell, 13, 0, 7, 15));
-            _buttons.Add(new Button("0", 0, _positions[3][1, 0], _positions[3][1, 1], wCell, hCell, 10, 11, 8, 15));
-            _buttons.Add(new Button(".", 11, _positions[3][2, 0], _positions[3][2, 1], wCell, hCell, 0, 13, 9, 15));
-            _buttons.Add(new Button("«", 13, _positions[3][3, 0], _positions[3][3, 1], wCell2, hCell, 11, 10, 12, 12));
-            _buttons.Add(new Button("OK", 15, _positions[4][0, 0], _positions[4][0, 1], wCell3, hCell, 14, 12, 10, 1));
-            _buttons.Add(new Button("<", 12, _positions[4][1, 0], _positions[4][1, 1], wCell, hCell, 15, 14, 13, 13));
-            _buttons.Add(new Button(">", 14, _positions[4][2, 0], _positions[4][2, 1], wCell, hCell, 12, 15, 13, 13));
+            // The last four ids are the left, right, up and down neighbours, so navigation wraps.
+            // For example, "1" goes left to "3", right to "2", up to OK and down to "4".
+            _buttons.Add(new Button("1", (int)ButtonType.n1, _positions[0][0, 0], _positions[0][0, 1], wCell, hCell, (int)ButtonType.n3, (int)ButtonType.n2, (int)ButtonType.ok, (int)ButtonType.n4));
+            _buttons.Add(new Button("2", (int)ButtonType.n2, _positions[0][1, 0], _positions[0][1, 1], wCell, hCell, (int)ButtonType.n1, (int)ButtonType.n3, (int)ButtonType.ok, (int)ButtonType.n5));
+            _buttons.Add(new Button("3", (int)ButtonType.n3, _positions[0][2, 0], _positions[0][2, 1], wCell, hCell, (int)ButtonType.n2, (int)ButtonType.n1, (int)ButtonType.ok, (int)ButtonType.n6));
+            _buttons.Add(new Button("4", (int)ButtonType.n4, _positions[1][0, 0], _positions[1][0, 1], wCell, hCell, (int)ButtonType.n6, (int)ButtonType.n5, (int)ButtonType.n1, (int)ButtonType.n7));
+            _buttons.Add(new Button("5", (int)ButtonType.n5, _positions[1][1, 0], _positions[1][1, 1], wCell, hCell, (int)ButtonType.n4, (int)ButtonType.n6, (int)ButtonType.n2, (int)ButtonType.n8));
+            _buttons.Add(new Button("6", (int)ButtonType.n6, _positions[1][2, 0], _positions[1][2, 1], wCell, hCell, (int)ButtonType.n5, (int)ButtonType.n4, (int)ButtonType.n3, (int)ButtonType.n9));
+            _buttons.Add(new Button("7", (int)ButtonType.n7, _positions[2][0, 0], _positions[2][0, 1], wCell, hCell, (int)ButtonType.n9, (int)ButtonType.n8, (int)ButtonType.n4, (int)ButtonType.plusMinus));
+            _buttons.Add(new Button("8", (int)ButtonType.n8, _positions[2][1, 0], _positions[2][1, 1], wCell, hCell, (int)ButtonType.n7, (int)ButtonType.n9, (int)ButtonType.n5, (int)ButtonType.n0));
+            _buttons.Add(new Button("9", (int)ButtonType.n9, _positions[2][2, 0], _positions[2][2, 1], wCell, hCell, (int)ButtonType.n8, (int)ButtonType.n7, (int)ButtonType.n6, (int)ButtonType.dot));
+            _buttons.Add(new Button("±", (int)ButtonType.plusMinus, _positions[3][0, 0], _positions[3][0, 1], wCell, hCell, (int)ButtonType.delete, (int)ButtonType.n0, (int)ButtonType.n7, (int)ButtonType.ok));
+            _buttons.Add(new Button("0", (int)ButtonType.n0, _positions[3][1, 0], _positions[3][1, 1], wCell, hCell, (int)ButtonType.plusMinus, (int)ButtonType.dot, (int)ButtonType.n8, (int)ButtonType.ok));
+            _buttons.Add(new Button(".", (int)ButtonType.dot, _positions[3][2, 0], _positions[3][2, 1], wCell, hCell, (int)ButtonType.n0, (int)ButtonType.delete, (int)ButtonType.n9, (int)ButtonType.ok));
+            _buttons.Add(new Button("«", (int)ButtonType.delete, _positions[3][3, 0], _positions[3][3, 1], wCell2, hCell, (int)ButtonType.dot, (int)ButtonType.plusMinus, (int)ButtonType.left, (int)ButtonType.left));
+            _buttons.Add(new Button("OK", (int)ButtonType.ok, _positions[4][0, 0], _positions[4][0, 1], wCell3, hCell, (int)ButtonType.right, (int)ButtonType.left, (int)ButtonType.plusMinus, (int)ButtonType.n1));
+            _buttons.Add(new Button("<", (int)ButtonType.left, _positions[4][1, 0], _positions[4][1, 1], wCell, hCell, (int)ButtonType.ok, (int)ButtonType.right, (int)ButtonType.delete, (int)ButtonType.delete));
+            _buttons.Add(new Button(">", (int)ButtonType.right, _positions[4][2, 0], _positions[4][2, 1], wCell, hCell, (int)ButtonType.left, (int)ButtonType.ok, (int)ButtonType.delete, (int)ButtonType.delete));
         }
 
         internal double Value

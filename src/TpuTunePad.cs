@@ -57,16 +57,16 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
       _min = double.MinValue;
       _max = double.MaxValue;
 
-      int offsetMoveX = 25;
-      int lineWidth = 75;
+      int buttonWidth = 25;
+      int okWidth = 75;
       int height = 20;
 
       _positions[0] = new int[,] { { 21, 55 }, { 46, 55 } };
       _positions[1] = new int[,] { { 6, 76 } };
 
-      _buttons.Add(new TpuPad.Button("+", (int)ButtonType.plus, _positions[0][0, 0], _positions[0][0, 1], offsetMoveX, height, 1, 1, 2, 2));
-      _buttons.Add(new TpuPad.Button("-", (int)ButtonType.minus, _positions[0][1, 0], _positions[0][1, 1], offsetMoveX, height, 0, 0, 2, 2));
-      _buttons.Add(new TpuPad.Button("OK", (int)ButtonType.ok, _positions[1][0, 0], _positions[1][0, 1], lineWidth, height, 2, 2, 0, 0));
+      _buttons.Add(new TpuPad.Button("+", (int)ButtonType.plus, _positions[0][0, 0], _positions[0][0, 1], buttonWidth, height, (int)ButtonType.minus, (int)ButtonType.minus, (int)ButtonType.ok, (int)ButtonType.ok));
+      _buttons.Add(new TpuPad.Button("-", (int)ButtonType.minus, _positions[0][1, 0], _positions[0][1, 1], buttonWidth, height, (int)ButtonType.plus, (int)ButtonType.plus, (int)ButtonType.ok, (int)ButtonType.ok));
+      _buttons.Add(new TpuPad.Button("OK", (int)ButtonType.ok, _positions[1][0, 0], _positions[1][0, 1], okWidth, height, (int)ButtonType.ok, (int)ButtonType.ok, (int)ButtonType.plus, (int)ButtonType.plus));
     }
 
     /// <summary>
