@@ -175,7 +175,6 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             TpuWndDialogs dialogs;
             using (TpuApplication application = StartAt("TpuPopupNumPad", out dialogs))
             {
-                TpuPad pad = Popup<TpuPopupNumPad>(application).Controls.OfType<TpuNumPad>().Single();
                 application.Press(enumKeys.F6, enumKeys.Up, enumKeys.F6);
                 Assert.Equal(8, Popup<TpuPopupNumPad>(application).Value);
                 application.Press(enumKeys.F5, enumKeys.F6);
@@ -318,7 +317,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
 
                 Open(application, dialogs, "TpuPopupBrowseFolder");
                 TpuFolderTree tree = Popup<TpuPopupBrowseFolder>(application).Controls.OfType<TpuFolderTree>().Single();
-                Seek(application, enumKeys.Down, Directory.GetDirectories(Pendant.ProgramFolder).Length, () => tree.GetSelection().Name == "Resources");
+                Seek(application, enumKeys.Down, folders.Length, () => tree.GetSelection().Name == "Resources");
                 application.Press(enumKeys.Enter);
                 Assert.Equal("Selection: Resources", Answer(dialogs));
             }

@@ -37,7 +37,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
 
     public class ScreenTests
     {
-        private const string Screens = "DRAVEVIO.Robotics.Paint.TPU.Screens.";
+        private const string ScreensNamespace = "DRAVEVIO.Robotics.Paint.TPU.Screens.";
 
         private static TpuWndTitleBar TitleBar(TpuApplication application)
         {
@@ -87,7 +87,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             using (TpuApplication application = StartAtMain(configuration =>
             {
                 XmlElement unknown = configuration.CreateElement("Screen");
-                unknown.SetAttribute("Type", Screens + "NoSuchScreen");
+                unknown.SetAttribute("Type", ScreensNamespace + "NoSuchScreen");
                 configuration.SelectSingleNode("/TPU/Screens").AppendChild(unknown.Clone());
                 configuration.SelectSingleNode("/TPU/Screens/Screen").AppendChild(unknown);
             }))
@@ -151,14 +151,14 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
 
         private static XmlElement DiagnosisPlugIn(XmlDocument configuration)
         {
-            return (XmlElement)configuration.SelectSingleNode("/TPU/PlugIns/PlugIn[@Type='" + Screens + "TpuWndDiagnosis']");
+            return (XmlElement)configuration.SelectSingleNode("/TPU/PlugIns/PlugIn[@Type='" + ScreensNamespace + "TpuWndDiagnosis']");
         }
 
         [Fact]
         public void AFailingCheckKeepsTheDiagnosisOpenWithItsDetails()
         {
             using (TpuApplication application = Pendant.Start(configuration =>
-                DiagnosisPlugIn(configuration).SetAttribute("Items", Screens + "DocumentationCheck;DRAVEVIO.Robotics.Paint.TPU.Tests.FailingCheck;DRAVEVIO.Robotics.Paint.TPU.DataManager")))
+                DiagnosisPlugIn(configuration).SetAttribute("Items", ScreensNamespace + "DocumentationCheck;DRAVEVIO.Robotics.Paint.TPU.Tests.FailingCheck;DRAVEVIO.Robotics.Paint.TPU.DataManager")))
             {
                 Pendant.Pump(() => application.ActiveScreen is TpuWndDiagnosis);
                 TpuWndDiagnosis diagnosis = (TpuWndDiagnosis)application.ActiveScreen;
@@ -179,7 +179,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
 
             // A check that throws has failed too, with the exception's message as its details.
             using (TpuApplication application = Pendant.Start(configuration =>
-                DiagnosisPlugIn(configuration).SetAttribute("Items", Screens + "DocumentationCheck;DRAVEVIO.Robotics.Paint.TPU.Tests.ThrowingCheck")))
+                DiagnosisPlugIn(configuration).SetAttribute("Items", ScreensNamespace + "DocumentationCheck;DRAVEVIO.Robotics.Paint.TPU.Tests.ThrowingCheck")))
             {
                 Pendant.Pump(() => application.ActiveScreen is TpuWndDiagnosis);
                 TpuWndDiagnosis diagnosis = (TpuWndDiagnosis)application.ActiveScreen;
@@ -214,7 +214,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             using (TpuApplication application = StartAtMain(configuration =>
             {
                 XmlElement select = configuration.CreateElement("Screen");
-                select.SetAttribute("Type", Screens + "TpuWndSelect");
+                select.SetAttribute("Type", ScreensNamespace + "TpuWndSelect");
                 configuration.SelectSingleNode("/TPU/Screens").PrependChild(select);
             }))
             {
@@ -229,7 +229,8 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Tests
             {
                 XmlElement root = configuration.DocumentElement;
                 root.RemoveChild(root.SelectSingleNode("Main"));
-                DiagnosisPlugIn(configuration).ParentNode.RemoveChild(DiagnosisPlugIn(configuration));
+                XmlElement diagnosis = DiagnosisPlugIn(configuration);
+                diagnosis.ParentNode.RemoveChild(diagnosis);
             }))
             {
                 application.Press(enumKeys.F1);

@@ -56,12 +56,12 @@ namespace DRAVEVIO.Robotics.Paint.Resources
         /// </summary>
         public string GetString(string id)
         {
-            XmlElement text = FindChild(Form, "String", "ID", id);
-            if (text == null)
+            XmlElement entry = FindChild(Form, "String", "ID", id);
+            if (entry == null)
             {
-                text = FindChild(m_Xml.SelectSingleNode("/Resources/Strings"), "String", "ID", id);
+                entry = FindChild(m_Xml.SelectSingleNode("/Resources/Strings"), "String", "ID", id);
             }
-            return text == null ? id : text.GetAttribute("Text");
+            return entry == null ? id : entry.GetAttribute("Text");
         }
 
         /// <summary>

@@ -330,7 +330,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU
                 m_Bar = active.Menu;
                 if (m_Bar != null)
                 {
-                    m_Bar.Bounds = new Rectangle(0, WindowArea.Bottom, 320, 24);
+                    m_Bar.Bounds = new Rectangle(WindowArea.Left, WindowArea.Bottom, WindowArea.Width, 24);
                     Controls.Add(m_Bar);
                 }
             }
@@ -381,7 +381,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU
         /// </summary>
         private TpuGuiBase KeyTarget
         {
-            get { return m_Popups.Count > 0 ? m_Popups[m_Popups.Count - 1].Key : (TpuGuiBase)ActiveScreen; }
+            get { return m_Popups.Count > 0 ? m_Popups[m_Popups.Count - 1].Key : ActiveScreen; }
         }
 
         /// <summary>
@@ -446,9 +446,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU
                 m_Pressed.Remove(tpuKey.KeyData);
             }
             TpuGuiBase target = KeyTarget;
-            bool keyTarget = IsKeyTarget(tpuKey.KeyData, target);
+            bool isKeyTarget = IsKeyTarget(tpuKey.KeyData, target);
             m_KeyTargets.Remove(tpuKey.KeyData);
-            return target != null && keyTarget && target.TpuKeyUp(tpuKey);
+            return target != null && isKeyTarget && target.TpuKeyUp(tpuKey);
         }
 
         /// <summary>
