@@ -498,35 +498,35 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             }
 
             // Value
-            Rectangle rect2 = new Rectangle(spacer5px, rectCaption.Bottom + spacer5px, rcClient.Width - 2 * spacer5px, 22);
+            Rectangle rectValue = new Rectangle(spacer5px, rectCaption.Bottom + spacer5px, rcClient.Width - 2 * spacer5px, 22);
             // The display rectangle is reset only when its width changes.
-            if (_displayRectangle.Width != rect2.Width)
+            if (_displayRectangle.Width != rectValue.Width)
             {
-                _displayRectangle = rect2;
+                _displayRectangle = rectValue;
             }
 
-            if (rect2.IntersectsWith(e.ClipRectangle))
+            if (rectValue.IntersectsWith(e.ClipRectangle))
             {
                 if (Error)
                 {
-                    g.FillRectangle(_errorBrush, rect2);
+                    g.FillRectangle(_errorBrush, rectValue);
                 }
                 else
                 {
-                    g.FillRectangle(GdiProxy.WhiteBrush, rect2);
+                    g.FillRectangle(GdiProxy.WhiteBrush, rectValue);
                 }
             }
-            rect2.Inflate(-1, -1);
-            if (rect2.IntersectsWith(e.ClipRectangle))
+            rectValue.Inflate(-1, -1);
+            if (rectValue.IntersectsWith(e.ClipRectangle))
             {
-                g.DrawRectangle(GdiProxy.BlackPen, rect2);
+                g.DrawRectangle(GdiProxy.BlackPen, rectValue);
             }
             // The shrunk rectangle is the text area; selection, text and cursor positions are
             // offsets from its left edge.
-            rect2.Inflate(-2, -2);
-            rect2.Height += 1;
+            rectValue.Inflate(-2, -2);
+            rectValue.Height += 1;
 
-            Rectangle selection = rect2;
+            Rectangle selection = rectValue;
 
             if (_selectionStart != _selectionEnd)
             {
@@ -544,9 +544,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 selection.Width = Math.Abs((_selectionEnd - _selectionStart) * _numberSize.Width);
 
                 // The highlight is clipped at the right edge of the text area.
-                if (selection.Right > rect2.Right)
+                if (selection.Right > rectValue.Right)
                 {
-                    selection.Width = rect2.Right - selection.Left;
+                    selection.Width = rectValue.Right - selection.Left;
                 }
 
                 if (selection.IntersectsWith(e.ClipRectangle))
@@ -555,7 +555,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 }
             }
 
-            Rectangle f = rect2;
+            Rectangle rectText = rectValue;
 
             // Calculate value to display
             string s = String.Empty;
@@ -576,9 +576,9 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
 
             // Once the text would fill the field, only a window of maxValueDisplayLength
             // characters is shown and scrolled to keep the cursor visible.
-            if (s.Length * _numberSize.Width >= f.Width)
+            if (s.Length * _numberSize.Width >= rectText.Width)
             {
-                int maxValueDisplayLength = rect2.Width / _numberSize.Width;
+                int maxValueDisplayLength = rectValue.Width / _numberSize.Width;
 
                 //// try to calculate necessary start/end values
                 if (_displayValueEnd < 0 || _displayValueEnd > s.Length)
@@ -611,30 +611,30 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
 
                 s = s.Substring(_displayValueStart, maxValueDisplayLength);
 
-                f.Width = rect2.Width;
+                rectText.Width = rectValue.Width;
             }
             else
             {
-                f.Width = s.Length * _numberSize.Width;
+                rectText.Width = s.Length * _numberSize.Width;
                 _displayValueStart = 0;
                 // When all text fits, the window starts at 0, so the cursor X is just cursor *
                 // character width.
-                _displayValueEnd = f.Width;
+                _displayValueEnd = rectText.Width;
             }
 
-            if (f.IntersectsWith(e.ClipRectangle))
+            if (rectText.IntersectsWith(e.ClipRectangle))
             {
-                Drawing.Drawing.DrawText(g, s, _fontNumbers, _textBrush, f, _stringFormatLeft);
+                Drawing.Drawing.DrawText(g, s, _fontNumbers, _textBrush, rectText, _stringFormatLeft);
             }
 
             // Cursor
             if (_cursorVisible)
             {
-                _rectCursor = rect2;
+                _rectCursor = rectValue;
                 _rectCursor.Width = 1;
                 // Cursor X is relative to the first visible character, e.g. cursor 12, window
-                // start 4, width 8 gives f.X + 64.
-                _rectCursor.X = f.X + (_cursor - _displayValueStart) * _numberSize.Width;
+                // start 4, width 8 gives rectText.X + 64.
+                _rectCursor.X = rectText.X + (_cursor - _displayValueStart) * _numberSize.Width;
                 if (_rectCursor.IntersectsWith(e.ClipRectangle))
                 {
                     g.FillRectangle(GdiProxy.BlackBrush, _rectCursor);

@@ -124,13 +124,12 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             // set.
             Cleanup();
 
-            const int spacing = _Spacing;
             const int width = 64;
             const int height = 24;
             // Buttons are laid out right to left from the bottom-right corner. At 320x192: first x
             // = 320 - 64 - 8 = 248, next 176, y = 192 - 24 - 8 = 160.
-            int xpos = Width - width - spacing;
-            int ypos = Height - height - spacing;
+            int xpos = Width - width - _Spacing;
+            int ypos = Height - height - _Spacing;
 
             // -1 means no neighbour in that direction. The rightmost button keeps -1 to its right.
             int nav_left = -1;
@@ -159,7 +158,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 // Each later button points right to this tab index.
                 nav_right = lastButton.TabIndex;
 
-                xpos -= width + spacing;
+                xpos -= width + _Spacing;
             }
 
             if ((m_Buttons & Buttons.Close) != 0)
@@ -180,7 +179,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 lastButton.TpuNavigateRight = nav_right;
                 nav_right = lastButton.TabIndex;
 
-                xpos -= width + spacing;
+                xpos -= width + _Spacing;
             }
 
             if ((m_Buttons & Buttons.No) != 0)
@@ -203,7 +202,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 lastButton.TpuNavigateRight = nav_right;
                 nav_right = lastButton.TabIndex;
 
-                xpos -= width + spacing;
+                xpos -= width + _Spacing;
             }
 
             if ((m_Buttons & Buttons.Ok) != 0)
@@ -224,7 +223,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 lastButton.TpuNavigateRight = nav_right;
                 nav_right = lastButton.TabIndex;
 
-                xpos -= width + spacing;
+                xpos -= width + _Spacing;
             }
 
             if ((m_Buttons & Buttons.Yes) != 0)
@@ -240,7 +239,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 lastButton.Font = Font;
                 lastButton.Tag = Buttons.Yes;
                 Controls.Add(lastButton);
-                xpos -= width + spacing;
+                xpos -= width + _Spacing;
                 lastButton.TabIndex = tabid++;
                 lastButton.TpuNavigateLeft = nav_left;
                 lastButton.TpuNavigateRight = nav_right;
@@ -268,7 +267,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             {
                 // Leaves room for the button row plus spacing above and below: 192 - 24 - 16 =
                 // 152.
-                tbText.Height = Height - height - 2 * spacing;
+                tbText.Height = Height - height - 2 * _Spacing;
                 tbText.TpuInvalidate();
             }
 

@@ -128,13 +128,12 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             // duplicates them.
             Cleanup();
 
-            const int spacing = _Spacing;
             const int width = 64;
             const int height = 24;
             // Buttons fill from the bottom-right corner leftwards. At 280x152: first x = 280 - 64
             // - 8 = 208, then 136, y = 152 - 24 - 8 = 120.
-            int xpos = Width - width - spacing;
-            int ypos = Height - height - spacing;
+            int xpos = Width - width - _Spacing;
+            int ypos = Height - height - _Spacing;
 
             // -1 marks "no neighbour". The rightmost button keeps -1 on its right.
             int nav_left = -1;
@@ -163,7 +162,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 // The next button created links its right side to this index.
                 nav_right = lastButton.TabIndex;
 
-                xpos -= width + spacing;
+                xpos -= width + _Spacing;
             }
 
             if ((m_Buttons & Buttons.Close) != 0)
@@ -184,7 +183,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 lastButton.TpuNavigateRight = nav_right;
                 nav_right = lastButton.TabIndex;
 
-                xpos -= width + spacing;
+                xpos -= width + _Spacing;
             }
 
             if ((m_Buttons & Buttons.No) != 0)
@@ -206,7 +205,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 lastButton.TpuNavigateRight = nav_right;
                 nav_right = lastButton.TabIndex;
 
-                xpos -= width + spacing;
+                xpos -= width + _Spacing;
             }
 
             if ((m_Buttons & Buttons.Ok) != 0)
@@ -227,7 +226,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 lastButton.TpuNavigateRight = nav_right;
                 nav_right = lastButton.TabIndex;
 
-                xpos -= width + spacing;
+                xpos -= width + _Spacing;
             }
 
             if ((m_Buttons & Buttons.Yes) != 0)
@@ -243,7 +242,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
                 lastButton.Font = Font;
                 lastButton.Tag = Buttons.Yes;
                 Controls.Add(lastButton);
-                xpos -= width + spacing;
+                xpos -= width + _Spacing;
                 lastButton.TabIndex = tabid++;
                 lastButton.TpuNavigateLeft = nav_left;
                 lastButton.TpuNavigateRight = nav_right;
@@ -271,7 +270,7 @@ namespace DRAVEVIO.Robotics.Paint.TPU.Screens
             if (lastButton != null)
             {
                 // Shrinks the text above the button row: 152 - 24 - 2*8 = 112.
-                tbText.Height = Height - height - 2 * spacing;
+                tbText.Height = Height - height - 2 * _Spacing;
                 tbText.TpuInvalidate();
             }
 
